@@ -1,0 +1,8 @@
+namespace PCApp.Logic
+{
+    public enum SessionDirection
+    {
+        Outgoing,
+        Incoming
+    }
+}

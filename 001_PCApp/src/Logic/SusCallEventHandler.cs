@@ -1,0 +1,4 @@
+namespace PCApp.Logic
+{
+    public delegate void SusCallEventHandler(int connectionId, PeerType unitType, SusCallStatus susCallStatus);
+}

@@ -1,0 +1,8 @@
+namespace PCApp.Logic
+{
+    public enum SusCallStatus
+    {
+        Begin,
+        End
+    }
+}

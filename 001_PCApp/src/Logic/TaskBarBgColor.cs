@@ -1,0 +1,10 @@
+namespace PCApp.Logic
+{
+    public enum TaskBarBgColor
+    {
+        NONE,
+        GREEN,
+        YELLOW,
+        RED
+    }
+}

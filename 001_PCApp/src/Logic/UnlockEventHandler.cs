@@ -1,0 +1,4 @@
+namespace PCApp.Logic
+{
+    public delegate void UnlockStatusEventHandler(int connectionId, bool unlockStatus);
+}

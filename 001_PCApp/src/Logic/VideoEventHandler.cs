@@ -1,0 +1,6 @@
+using System.Drawing;
+
+namespace PCApp.Logic
+{
+    public delegate void VideoEventHandler(Image image, VideoType videoType);
+}

@@ -1,0 +1,9 @@
+namespace PCApp.Logic
+{
+    public enum VideoType
+    {
+        Blank,
+        Normal,
+        Wait
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Threading;
+
+namespace PCApp.Util
+{
+    public class ThreadWrapper : IDisposable
+    {
+        private Thread m_thread;
+        private ThreadStart m_handler;
+
+        public ThreadWrapper()
+        {
+        }
+
+        public void Dispose()
+        {
+            m_thread = null;
+            m_handler = null;
+        }
+
+        public Result Start(ThreadStart handler)
+        {
+            lock (this)
+            {
+                if (m_thread != null)
+                {
+                    return Result.Failure;
+                }
+                else
+                {
+                    m_handler = handler;
+                    m_thread = new Thread(ThreadHandler);
+                    m_thread.Start();
+                    return Result.Success;
+                }
+            }
+        }
+
+        public bool Running
+        {
+            get
+            {
+                return m_thread != null ? true : false;
+            }
+        }
+
+        public Result WaitStop()
+        {
+            lock (this)
+            {
+                if (m_thread != null)
+                {
+                    m_thread.Join();
+                    m_thread = null;
+                    m_handler = null;
+                    return Result.Success;
+                }
+                else
+                {
+                    return Result.Failure;
+                }
+            }
+        }
+
+        public enum Result
+        {
+            Success,
+            Failure
+        }
+
+        private void ThreadHandler()
+        {
+            // スレッドのメイン関数は排他制御がかかっている
+            lock (this)
+            {
+                if (m_handler != null)
+                {
+                    m_handler();
+                }
+                m_thread = null;
+                m_handler = null;
+            }
+        }
+    }
+}

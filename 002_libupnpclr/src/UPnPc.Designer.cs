@@ -1,0 +1,65 @@
+namespace libupnp_clr {
+    using System;
+    
+    
+    public class UPnPc : System.IDisposable {
+        unsafe private UPnPClient* m_upnp;
+
+        unsafe public UPnPc() {
+            m_upnp = null;
+            UPnPClient* allocated = (UPnPClient*)Module1.@new(392u);
+            UPnPClient* client;
+            try {
+                client = allocated != null ? Module1.ConstructUPnPClient(allocated) : null;
+            }
+            catch {
+                Module1.delete(allocated);
+                throw;
+            }
+            m_upnp = client;
+        }
+
+        unsafe private void ReleaseClient() {
+            UPnPClient* client = m_upnp;
+            if ((client != null)) {
+                Module1.DestructUPnPClient(client);
+                Module1.delete(client);
+            }
+        }
+
+        unsafe private void FinalizeClient() {
+            UPnPClient* client = m_upnp;
+            if ((client != null)) {
+                Module1.DestructUPnPClient(client);
+                Module1.delete(client);
+            }
+        }
+
+        unsafe public int DeletePortMapping(int externalPort) {
+            return Module1.DeleteClientPortMapping(m_upnp, externalPort);
+        }
+
+        unsafe public int SetMSearchTimeout(int msec) {
+            return Module1.SetClientMSearchTimeout(m_upnp, msec);
+        }
+
+        unsafe protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposeManagedResources) {
+            if (disposeManagedResources) {
+                UPnPClient* client = m_upnp;
+                if ((client != null)) {
+                    Module1.DestructUPnPClient(client);
+                    Module1.delete(client);
+                    m_upnp = null;
+                }
+            }
+            else {
+                FinalizeClient();
+            }
+        }
+
+        public void Dispose() {
+            this.Dispose(true);
+            global::System.GC.SuppressFinalize(this);
+        }
+    }
+}
