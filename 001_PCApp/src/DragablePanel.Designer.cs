@@ -1,10 +1,10 @@
-namespace PCApp
+namespace PCApp.Forms
 {
     using System.ComponentModel;
     using System.Windows.Forms;
     using PCApp.Properties;
 
-    public class DragablePanel : Panel
+    public partial class DragablePanel : Panel
     {
         private IContainer components;
         private Panel panel1;
@@ -37,6 +37,7 @@ namespace PCApp
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
         protected override void WndProc(ref Message m)
         {
+            BringFormForward(ref m);
             base.WndProc(ref m);
 
             if (m.Msg == 0x84)

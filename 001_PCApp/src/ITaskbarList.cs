@@ -1,6 +1,6 @@
 /*
- * Declares COM interop views of the shell's ITaskbarList and ITaskbarList2 interfaces, plus the
- * TBPFLAG and TBATFLAG flag enums.
+ * Declares COM interop views of the shell's ITaskbarList, ITaskbarList2 and ITaskbarList3
+ * interfaces and the TaskbarList coclass interface, plus the TBPFLAG and TBATFLAG flag enums.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -55,4 +55,30 @@ namespace PCApp
         new void SetActivateAlt([In]IntPtr hwnd);
         void MarkFullscreenWindow([In] IntPtr hwnd, [In] int fFullscreen);
     }	
+
+    [
+    ComImportAttribute(),
+    GuidAttribute("EA1AFB91-9E28-4B86-90E9-9E9F8A5EEFAF"),
+    InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIUnknown)
+    ]
+    public interface ITaskbarList3 : ITaskbarList2
+    {
+        new void HrInit();
+        new void AddTab([In]IntPtr hwnd);
+        new void DeleteTab([In]IntPtr hwnd);
+        new void ActivateTab([In]IntPtr hwnd);
+        new void SetActivateAlt([In]IntPtr hwnd);
+        new void MarkFullscreenWindow([In] IntPtr hwnd, [In] int fFullscreen);
+        void SetProgressValue([In] IntPtr hwnd, [In] ulong ullCompleted, [In] ulong ullTotal);
+        void SetProgressState([In] IntPtr hwnd, [In] TBPFLAG tbpFlags);
+    }
+
+    [
+    ComImportAttribute(),
+    GuidAttribute("EA1AFB91-9E28-4B86-90E9-9E9F8A5EEFAF"),
+    CoClassAttribute(typeof(TaskbarListClass))
+    ]
+    public interface TaskbarList : ITaskbarList3
+    {
+    }
 }

@@ -39,6 +39,22 @@ namespace libupnp_clr {
             return Module1.DeleteClientPortMapping(m_upnp, externalPort);
         }
 
+        unsafe public int AddPortMapping(string mcastIP, string internalIP, int internalPort, ref string externalIP, int externalPort, int externalIPLength) {
+            global::System.IntPtr pMcastIP = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(mcastIP);
+            global::System.IntPtr pInternalIP = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(internalIP);
+            sbyte* pExternalIP = stackalloc sbyte[externalIPLength];
+            pExternalIP[0] = 0;
+            try {
+                int result = Module1.AddClientPortMapping(m_upnp, (sbyte*)pMcastIP, (sbyte*)pInternalIP, internalPort, pExternalIP, externalPort, externalIPLength);
+                externalIP = new string(pExternalIP);
+                return result;
+            }
+            finally {
+                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pMcastIP);
+                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pInternalIP);
+            }
+        }
+
         unsafe public int SetMSearchTimeout(int msec) {
             return Module1.SetClientMSearchTimeout(m_upnp, msec);
         }

@@ -79,6 +79,142 @@ namespace PCApp.Connections
             Dispose(false);
         }
 
+        public unsafe void Initialize(SipAccountInfo accountInfo, int connectionId)
+        {
+            m_sipAccountInfo = accountInfo;
+            if (null == s_pConnectionStatusCallBackHandler)
+            {
+                s_pConnectionStatusCallBackHandler = new ConnectionStatusCallBackHandler(ReceiveConnectionStatusCallbackHandler);
+                s_pConnectionEventsCallBackHandler = new ConnectionEventsCallBackHandler(ReceiveConnectionEventsCallbackHandler);
+                s_pSipInfoCallBackHandler = new SipCallBackHandler(ReceiveSipInfoCallbackHandler);
+                s_pSipMessageCallBackHandler = new SipCallBackHandler(ReceiveSipMesgCallbackHandler);
+            }
+            sip_account_info_t unmanaged;
+            ManagedToUnmanaged(accountInfo, &unmanaged);
+            int result = m_pSipConnection->Initialize(&unmanaged, connectionId,
+                Marshal.GetFunctionPointerForDelegate(s_pConnectionStatusCallBackHandler),
+                Marshal.GetFunctionPointerForDelegate(s_pConnectionEventsCallBackHandler),
+                Marshal.GetFunctionPointerForDelegate(s_pSipInfoCallBackHandler),
+                Marshal.GetFunctionPointerForDelegate(s_pSipMessageCallBackHandler));
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public unsafe void Call(int expire, string domain, bool flag, SipSessionInfo sessionInfo)
+        {
+            session_info_t_w unmanaged;
+            ManagedToUnmanaged(sessionInfo, &unmanaged);
+            int result;
+            fixed (char* pDomain = domain)
+            {
+                result = m_pSipConnection->Call(expire, pDomain, flag ? 1 : 0, &unmanaged);
+            }
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public unsafe void Pickup(SipSessionInfo sessionInfo)
+        {
+            session_info_t_w unmanaged;
+            ManagedToUnmanaged(sessionInfo, &unmanaged);
+            int result = m_pSipConnection->Pickup(&unmanaged);
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public unsafe void Reply18x(bool earlyMedia, bool withSdp, SipSessionInfo sessionInfo)
+        {
+            session_info_t_w unmanaged;
+            ManagedToUnmanaged(sessionInfo, &unmanaged);
+            int result = m_pSipConnection->Reply18x(earlyMedia ? 1 : 0, withSdp ? 1 : 0, &unmanaged);
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public unsafe void Reply200ForReInvite(SipSessionInfo sessionInfo)
+        {
+            session_info_t_w unmanaged;
+            ManagedToUnmanaged(sessionInfo, &unmanaged);
+            int result = m_pSipConnection->Reply200ForReInvite(&unmanaged);
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public unsafe SipSessionInfo GetPeerSessionInfo()
+        {
+            session_info_t_w unmanaged;
+            int result = m_pSipConnection->GetPeerSessionInfo(&unmanaged);
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+            return UnmanagedToManaged(&unmanaged);
+        }
+
+        public unsafe SipSessionInfo GetSelfSessionInfo()
+        {
+            session_info_t_w unmanaged;
+            int result = m_pSipConnection->GetSelfSessionInfo(&unmanaged);
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+            return UnmanagedToManaged(&unmanaged);
+        }
+
+        /// <summary>
+        /// MESSAGE/INFO の本文は UTF-8 で送る(受信側の MESSAGE コールバックと同じ符号化)。
+        /// </summary>
+        public void SendMesg(int peerNumber, string domain, string contentType, string contentEncoding, string content, int contentLength, int onDialogFlag)
+        {
+            byte[] contentByte = Encoding.UTF8.GetBytes(content);
+            SendMesg(peerNumber, domain, contentType, contentEncoding, contentByte, contentByte.Length, onDialogFlag);
+        }
+
+        public unsafe void SendMesg(int peerNumber, string domain, string contentType, string contentEncoding, byte[] content, int contentLength, int onDialogFlag)
+        {
+            int result;
+            fixed (char* pDomain = domain, pType = contentType, pEncoding = contentEncoding)
+            fixed (byte* pContent = content)
+            {
+                result = m_pSipConnection->SendMesg(peerNumber, pDomain, pType, pEncoding, pContent, contentLength, onDialogFlag);
+            }
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
+        public void SendInfo(int peerNumber, string domain, string contentType, string contentEncoding, string content, int contentLength, int onDialogFlag)
+        {
+            byte[] contentByte = Encoding.UTF8.GetBytes(content);
+            SendInfo(peerNumber, domain, contentType, contentEncoding, contentByte, contentByte.Length, onDialogFlag);
+        }
+
+        public unsafe void SendInfo(int peerNumber, string domain, string contentType, string contentEncoding, byte[] content, int contentLength, int onDialogFlag)
+        {
+            int result;
+            fixed (char* pDomain = domain, pType = contentType, pEncoding = contentEncoding)
+            fixed (byte* pContent = content)
+            {
+                result = m_pSipConnection->SendInfo(peerNumber, pDomain, pType, pEncoding, pContent, contentLength, onDialogFlag);
+            }
+            if(0 != result)
+            {
+                throw new SipConnectionException(result);
+            }
+        }
+
         public unsafe void Uninitialize()
         {
             int result = m_pSipConnection->Uninitialize();
@@ -321,6 +457,30 @@ namespace PCApp.Connections
             }            
         }
         
+        /// <summary>
+        /// The reverse of the session ManagedToUnmanaged: strings end at the first null, and the
+        /// media-type lists take the first 16 of their 20 slots, the size SipSessionInfo marshals.
+        /// </summary>
+        private static unsafe SipSessionInfo UnmanagedToManaged(session_info_t_w* unmanaged)
+        {
+            SipSessionInfo managed = new SipSessionInfo();
+            managed.sip_uri = new string((char*)unmanaged);
+            managed.a_ip = new string((char*)((byte*)unmanaged + 512));
+            managed.v_ip = new string((char*)((byte*)unmanaged + 856));
+            managed.a_port = *(int*)((byte*)unmanaged + 768);
+            managed.v_port = *(int*)((byte*)unmanaged + 1112);
+            managed.a_status = *(int*)((byte*)unmanaged + 852);
+            managed.v_status = *(int*)((byte*)unmanaged + 1196);
+            managed.a_media_type = new int[16];
+            managed.v_media_type = new int[16];
+            for (int i = 0; i < 16; ++i)
+            {
+                managed.a_media_type[i] = *((int*)((byte*)unmanaged + 772) + i);
+                managed.v_media_type[i] = *((int*)((byte*)unmanaged + 1116) + i);
+            }
+            return managed;
+        }
+
         /// <summary>
         /// Both branches destruct and free the native object, but only the disposing branch resets
         /// the field, so a second Dispose call finds null and does nothing.

@@ -274,7 +274,7 @@ namespace PCApp.Connections
                 }
             }
 
-            if (connectionInfo.sipConnectionStatus != SipConnectionStatus.Idle)
+            if (connectionInfo.sipConnectionStatus != SipConnectionStatus.Online)
             {
                 return;
             }
@@ -351,7 +351,7 @@ namespace PCApp.Connections
             }
 
 
-            if (sipConnectionStatus != SipConnectionStatus.Idle)
+            if (sipConnectionStatus != SipConnectionStatus.Online)
             {
                 return;
             }
@@ -948,7 +948,7 @@ namespace PCApp.Connections
 
             switch (sipConnectionStatus)
             {
-                case SipConnectionStatus.Idle:
+                case SipConnectionStatus.Online:
                     if (m_sipConnectionInfo_pre.sipConnectionStatus == SipConnectionStatus.Registering)
                     {
                         accountInfo = m_sipConnection.GetAccountInfo();

@@ -4,10 +4,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using PCApp.Lib;
 using PCApp.Logic;
-using PCApp.Sound;
-using PCApp.Lib.Ums;
 using PCApp.Forms;
 
 using System.Net.NetworkInformation;

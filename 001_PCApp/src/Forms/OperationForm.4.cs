@@ -8,9 +8,6 @@ using System.Threading;
 using PCApp.Properties;
 using PCApp.Logic;
 using PCApp.Util;
-using PCApp.Util.Dispatch;
-using PCApp.Util.TaskBar;
-using PCApp.Util.RegisterSetting;
 using PCApp.Util.Player;
 
 namespace PCApp.Forms

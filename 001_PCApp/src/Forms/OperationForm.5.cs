@@ -11,7 +11,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using log4net;
 using log4net.Config;
-using Misc;
 using PCApp.Logic;
 using System.Management;
 using PCApp.Properties;
@@ -643,7 +642,7 @@ namespace PCApp.Forms
             }
         }
 
-        private bool statusFind(ConnectionStatus[] targetStatus)
+        private bool statusFind(params ConnectionStatus[] targetStatus)
         {
             int i;
             for (i = 0; i < targetStatus.Length; i++)

@@ -4,7 +4,6 @@ namespace PCApp.Forms {
     using System.Windows.Forms;
     using PCApp.Logic;
     using MyResources = Properties.Resources;
-    using PCApp.MyClass;
     using System.Threading;
     using System.Collections.Generic;
     using System.Text;

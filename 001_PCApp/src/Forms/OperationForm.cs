@@ -15,10 +15,7 @@ using System.Collections.Generic;
 using UserControls;
 using System.Net.NetworkInformation;
 using Microsoft.Win32;
-using PCApp.Common.Logger;
 using PCApp.Media;
-using PCApp.Sensor;
-using JserAudam;
 
 namespace PCApp.Forms
 {

@@ -109,7 +109,7 @@ namespace PCApp.Forms
 					recordData = new RecordData();
 					// A record is kept only when Init succeeds and the adapter name and both file
 					// paths are set, so later code uses these fields without null checks.
-					if (RecordDataAccessResult.Success==recordData.Init(adapterNameDirectoryName+recordDataFileSubPath)
+					if (RecordData.Result.Success==recordData.Init(adapterNameDirectoryName+recordDataFileSubPath)
 						&& null != recordData.AdapterName
 						&& null != recordData.RecordDataFilePath
 						&& null != recordData.RecvVideoFilePath)

@@ -37,6 +37,7 @@ namespace PCApp.Logic
         /// <summary>
         /// 切断中
         /// </summary>
-        Disconnected = 204 
+        Disconnected = 204,
+        None = 0, Unknown = 0
     }
 }

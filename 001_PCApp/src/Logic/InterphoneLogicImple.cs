@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using PCApp.Object;
 using PCApp.Util;
 using PCApp.Util.Recorder;
 using PCApp.Connections;
@@ -1663,9 +1662,9 @@ namespace PCApp.Logic
 				{
 					m_connectionStatusChanged(
 						connectionId,
-						connectionInfo.sipConnectionStatus,
+						(ConnectionStatus)connectionInfo.sipConnectionStatus,
 						connectionInfo.peerType,
-						connectionInfo.sipSessionDirection,
+						(SessionDirection)connectionInfo.sipSessionDirection,
 						connectionInfo.sipInfoTalkStatusReceived,
 						wParam,
 						lParam
@@ -2113,9 +2112,9 @@ namespace PCApp.Logic
 					SipConnectionInfo connectionInfo = m_ipAdapterConnectionArray[connectionId].ConnectionInfo;
 					m_connectionStatusChanged(
 						connectionId,
-						connectionInfo.sipConnectionStatus,
+						(ConnectionStatus)connectionInfo.sipConnectionStatus,
 						connectionInfo.peerType,
-						connectionInfo.sipSessionDirection,
+						(SessionDirection)connectionInfo.sipSessionDirection,
 						connectionInfo.sipInfoTalkStatusReceived,
 						0,
 						0

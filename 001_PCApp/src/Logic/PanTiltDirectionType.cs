@@ -36,6 +36,8 @@ namespace PCApp.Logic
         /// <summary>
         /// 右下
         /// </summary>
-        RightDown
+        RightDown,
+        UP = Up, DOWN = Down, LEFT = Left, RIGHT = Right,
+        UP_LEFT = LeftUp, DOWN_LEFT = LeftDown, UP_RIGHT = RightUp, DOWN_RIGHT = RightDown
     }
 }

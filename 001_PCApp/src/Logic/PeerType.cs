@@ -12,6 +12,7 @@ namespace PCApp.Logic
 
         Parent = 300,
         Child1 = 301,
-        Child2 = 302
+        Child2 = 302,
+        Monitor = 303
     }
 }

@@ -3,6 +3,7 @@ namespace PCApp.Logic
     public enum SusCallStatus
     {
         Begin,
-        End
+        End,
+        CALL_START = Begin
     }
 }

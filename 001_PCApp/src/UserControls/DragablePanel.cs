@@ -2,18 +2,16 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-namespace UserControls
+namespace PCApp.Forms
 {
-	public class DragablePanel : Panel 
+	public partial class DragablePanel : Panel 
 	{
-		protected override void WndProc( ref Message m )
+		private void BringFormForward( ref Message m )
 		{
 			if( m.Msg == WM_NCLBUTTONDOWN )
 			{
 				SetForegroundWindow( this.FindForm().Handle );
 			}
-			
-			base.WndProc( ref m );
 		}
 
 		[ DllImport( "user32" ) ]
