@@ -10,7 +10,7 @@ namespace PCApp.Connections
 {
     public class IpAdapterConnection : IDisposable
     {
-        private const string UPNP_MULTICAST_ADDRESS = "239.255.255.250";
+        private static readonly string UPNP_MULTICAST_ADDRESS = Environment.GetEnvironmentVariable("PCAPP_UPNP_SEARCH_ADDRESS") ?? "239.255.255.250";
         private const int GETIP_RETRY_MAX = 5;
         private const int GETIP_WAIT_SLEEP = 500;
 
