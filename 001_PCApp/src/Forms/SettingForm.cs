@@ -386,7 +386,7 @@ namespace PCApp.Forms
         private void helpBtn_Click(object sender, EventArgs e)
         {
             string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\help\help.html";
-            Process.Start("IExplore.exe", path);
+            Process.Start("IExplore.exe", "\"" + path + "\"");
         }
 
         /// <summary>
