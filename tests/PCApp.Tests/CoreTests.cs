@@ -33,6 +33,8 @@ namespace PCApp.Tests
             connections[2].m_sipConnectionInfo.sipConnectionStatus = SipConnectionStatus.Trying;
             manager.SipConnectionStatusChangedEventHandler(2);
             manager.BringToTop(2);
+            connections[2].m_sipConnectionInfo.sipConnectionStatus = SipConnectionStatus.Connected;
+            manager.SipConnectionStatusChangedEventHandler(2);
             connections[0].m_sipConnectionInfo.sipConnectionStatus = SipConnectionStatus.Online;
             manager.SipConnectionStatusChangedEventHandler(0);
             connections[2].m_sipConnectionInfo.sipConnectionStatus = SipConnectionStatus.Disconnected;
@@ -40,8 +42,9 @@ namespace PCApp.Tests
             connections[1].m_sipConnectionInfo.sipConnectionStatus = SipConnectionStatus.Online;
             manager.SipConnectionStatusChangedEventHandler(1);
 
-            // BringToTop raises nothing; removing the top gives the next call, then -1.
-            Assert.Equal(new[] { 1, 1, -1 }, tops.ToArray());
+            // BringToTop raises nothing; a change of the top call raises it again; removing the top
+            // gives the next call, then -1.
+            Assert.Equal(new[] { 1, 2, 1, -1 }, tops.ToArray());
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using PCApp.Connections;
 namespace PCApp.Logic
 {
 	/// <summary>
-	/// 呼(着信・発信・モニタ・通話)のあるインターフォンを呼の開始順に保持し、最優先の呼が変わったことを通知します
+	/// 呼(着信・発信・モニタ・通話)のあるインターフォンを呼の開始順に保持し、最優先の呼(とその状態)が変わったことを通知します
 	/// </summary>
 	public class CallPriorityManager
 	{
@@ -39,7 +39,7 @@ namespace PCApp.Logic
 		}
 
 		/// <summary>
-		/// 接続状態を読み直し、最優先の呼が変わったら通知します
+		/// 接続状態を読み直し、最優先の呼またはその状態が変わったら通知します
 		/// </summary>
 		public void SipConnectionStatusChangedEventHandler(int connectionId)
 		{
@@ -64,7 +64,7 @@ namespace PCApp.Logic
 				}
 				topAfter = (m_callList.Count > 0) ? m_callList[0] : -1;
 			}
-			if (topBefore != topAfter && TopPriorityCallChanged != null)
+			if ((topBefore != topAfter || topAfter == connectionId) && TopPriorityCallChanged != null)
 			{
 				TopPriorityCallChanged(topAfter);
 			}
