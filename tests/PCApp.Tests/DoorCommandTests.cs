@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using PCApp.Logic;
+using Xunit;
+
+namespace PCApp.Tests
+{
+    /// <summary>Unlock, option and camera commands during monitoring, as the intercom stand-in receives them.</summary>
+    public class DoorCommandTests : IDisposable
+    {
+        private readonly InterphoneLogicImple m_logic;
+        private readonly IntercomProcess m_intercom;
+        private readonly string m_cert;
+        private bool? m_unlocked, m_option;
+
+        public DoorCommandTests()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "door" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            m_cert = Path.Combine(dir, "adapter.pem");
+            string pfx = Path.Combine(dir, "adapter.pfx");
+            TestKeys.Make(m_cert, pfx);
+            m_logic = new InterphoneLogicImple(dir + "/", RecordFormat.Movie, false, false, 1L << 30);
+            m_logic.UnlockStatusChanged += (id, status) => m_unlocked = status;
+            m_logic.OptionStatusChanged += (id, status) => m_option = status;
+            m_intercom = new IntercomProcess("secret", "--key \"" + pfx + "\"");
+            m_logic.Connect(0, SipJobTests.Account(m_intercom.Port, "secret"));
+            m_intercom.WaitFor("registered 200");
+        }
+
+        private void StartMonitoring()
+        {
+            m_logic.Monitor(0);
+            m_intercom.WaitFor("ACK received");
+        }
+
+        [Fact]
+        public void UnlockSendsTheEncryptedLockCommandAndTheAdapterReportsItOff()
+        {
+            m_logic.SetCryptKeyFilePath(0, m_cert);
+            StartMonitoring();
+            m_logic.Unlock(0, true);
+            m_intercom.WaitFor("MESSAGE: c=ele-lock p0=on p1=first");
+            m_logic.Unlock(0, false);
+            m_intercom.WaitFor("MESSAGE: c=ele-lock p0=off");
+            m_intercom.Send("lock-off");
+            Wait.Until(() => m_unlocked == false, "UnlockStatusChanged");
+        }
+
+        [Fact]
+        public void OptionSendsTheEncryptedOptionCommand()
+        {
+            m_logic.SetCryptKeyFilePath(0, m_cert);
+            StartMonitoring();
+            m_logic.Option(0, true);
+            m_intercom.WaitFor("MESSAGE: c=option p0=on p1=first");
+            m_logic.Option(0, false);
+            m_intercom.WaitFor("MESSAGE: c=option p0=off");
+            m_intercom.Send("option-off");
+            Wait.Until(() => m_option == false, "OptionStatusChanged");
+        }
+
+        [Fact]
+        public void WithoutKeyOrOutsideACallNothingIsSent()
+        {
+            m_logic.ZoomWide(0);
+            m_logic.Adjust(0);
+            m_logic.Unlock(0, true);
+            StartMonitoring();
+            m_logic.Unlock(0, true);
+            m_logic.Unlock(0, false);
+            m_logic.PanTilt(0, PanTiltDirectionType.UP);
+            m_intercom.WaitFor("MESSAGE: c=pan-tilt-on p0=up");
+            Assert.False(m_intercom.Printed("zoom-wide"));
+            Assert.False(m_intercom.Printed("revice"));
+            Assert.False(m_intercom.Printed("ele-lock"));
+        }
+
+        [Fact]
+        public void CameraCommandsReachTheDoorStation()
+        {
+            StartMonitoring();
+            m_logic.ZoomWide(0);
+            m_intercom.WaitFor("MESSAGE: c=zoom-wide p0=on");
+            m_logic.Adjust(0);
+            m_intercom.WaitFor("MESSAGE: c=revice p0=on");
+            m_logic.PanTilt(0, PanTiltDirectionType.DOWN_LEFT);
+            m_intercom.WaitFor("MESSAGE: c=pan-tilt-on p0=left-down");
+        }
+
+        public void Dispose()
+        {
+            m_logic.Dispose();
+            m_intercom.Dispose();
+        }
+    }
+}
