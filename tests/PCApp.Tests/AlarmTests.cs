@@ -9,6 +9,7 @@ namespace PCApp.Tests
     /// <summary>Sensor alarms from the adapter, auto-stop and stopping the alarm at the adapter.</summary>
     public class AlarmTests : IDisposable
     {
+        private readonly ConnectedLogic m_adapter;
         private readonly InterphoneLogicImple m_logic;
         private readonly IntercomProcess m_intercom;
         private SensorInfo? m_sensors;
@@ -16,14 +17,13 @@ namespace PCApp.Tests
 
         public AlarmTests()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "alarm" + Guid.NewGuid().ToString("N")) + "/";
-            Directory.CreateDirectory(dir);
-            m_logic = new InterphoneLogicImple(dir, RecordFormat.Movie, false, false, 1L << 30);
-            m_logic.SensorInfoChanged += (id, info) => m_sensors = info;
-            m_logic.AlarmRingTimeChanged += (id, time) => m_ringTime = time;
-            m_intercom = new IntercomProcess("secret");
-            m_logic.Connect(0, SipJobTests.Account(m_intercom.Port, "secret"));
-            m_intercom.WaitFor("registered 200");
+            m_adapter = new ConnectedLogic(subscribe: logic =>
+            {
+                logic.SensorInfoChanged += (id, info) => m_sensors = info;
+                logic.AlarmRingTimeChanged += (id, time) => m_ringTime = time;
+            });
+            m_logic = m_adapter.Logic;
+            m_intercom = m_adapter.Intercom;
             Wait.Until(() => m_sensors != null && m_ringTime == -1, "initial alarm state");
         }
 
@@ -83,8 +83,7 @@ namespace PCApp.Tests
 
         public void Dispose()
         {
-            m_logic.Dispose();
-            m_intercom.Dispose();
+            m_adapter.Dispose();
         }
     }
 }

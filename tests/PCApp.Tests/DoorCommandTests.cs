@@ -8,6 +8,7 @@ namespace PCApp.Tests
     /// <summary>Unlock, option and camera commands during monitoring, as the intercom stand-in receives them.</summary>
     public class DoorCommandTests : IDisposable
     {
+        private readonly ConnectedLogic m_adapter;
         private readonly InterphoneLogicImple m_logic;
         private readonly IntercomProcess m_intercom;
         private readonly string m_cert;
@@ -20,12 +21,13 @@ namespace PCApp.Tests
             m_cert = Path.Combine(dir, "adapter.pem");
             string pfx = Path.Combine(dir, "adapter.pfx");
             TestKeys.Make(m_cert, pfx);
-            m_logic = new InterphoneLogicImple(dir + "/", RecordFormat.Movie, false, false, 1L << 30);
-            m_logic.UnlockStatusChanged += (id, status) => m_unlocked = status;
-            m_logic.OptionStatusChanged += (id, status) => m_option = status;
-            m_intercom = new IntercomProcess("secret", "--key \"" + pfx + "\"");
-            m_logic.Connect(0, SipJobTests.Account(m_intercom.Port, "secret"));
-            m_intercom.WaitFor("registered 200");
+            m_adapter = new ConnectedLogic(intercomArgs: "--key \"" + pfx + "\"", subscribe: logic =>
+            {
+                logic.UnlockStatusChanged += (id, status) => m_unlocked = status;
+                logic.OptionStatusChanged += (id, status) => m_option = status;
+            });
+            m_logic = m_adapter.Logic;
+            m_intercom = m_adapter.Intercom;
         }
 
         private void StartMonitoring()
@@ -90,8 +92,7 @@ namespace PCApp.Tests
 
         public void Dispose()
         {
-            m_logic.Dispose();
-            m_intercom.Dispose();
+            m_adapter.Dispose();
         }
     }
 }

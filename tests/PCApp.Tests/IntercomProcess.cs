@@ -77,3 +77,67 @@ namespace PCApp.Tests
         }
     }
 }
+
+namespace PCApp.Tests
+{
+    /// <summary>
+    /// InterphoneLogicImple as OperationForm makes it, connected to a fresh intercom stand-in as adapter 0,
+    /// after the adapter reached standby and sent its name.
+    /// </summary>
+    internal sealed class ConnectedLogic : IDisposable
+    {
+        public readonly PCApp.Logic.InterphoneLogicImple Logic;
+        public readonly IntercomProcess Intercom;
+        public readonly string RecordDir = Path.Combine(Path.GetTempPath(), "rec" + Guid.NewGuid().ToString("N")) + "/";
+        private readonly List<string> m_statuses = new List<string>();
+        private string m_name;
+
+        public ConnectedLogic(PCApp.Logic.RecordFormat format = PCApp.Logic.RecordFormat.Movie, bool autoRecord = false,
+            long maxRecordSize = 1L << 30, string intercomArgs = "", Action<PCApp.Logic.InterphoneLogicImple> subscribe = null)
+        {
+            Directory.CreateDirectory(RecordDir);
+            Logic = new PCApp.Logic.InterphoneLogicImple(RecordDir, format, autoRecord, true, maxRecordSize);
+            Logic.ConnectionStatusChanged += (id, status, peer, dir, talk, w, l) => { lock (m_statuses) m_statuses.Add(status + " " + peer + " " + l); };
+            Logic.IpAdapterNameChanged += (id, name) => m_name = name;
+            Logic.VideoChanged += (image, type) => { };   // as the window does: the frames are shown (and recorded)
+            if (subscribe != null) subscribe(Logic);
+            Intercom = new IntercomProcess("secret", intercomArgs);
+            Logic.Connect(0, Account(Intercom.Port, "secret"));
+            WaitStatus("Online");
+            Wait.Until(() => m_name != null, "adapter name");
+        }
+
+        public static PCApp.Logic.AccountInfo Account(int port, string password)
+        {
+            PCApp.Logic.AccountInfo account = new PCApp.Logic.AccountInfo();
+            account.userName = "200";
+            account.passWord = password;
+            account.serverIpAddress = "127.0.0.1";
+            account.serverPortNumber = port;
+            account.sipTargetServiceDomain = "127.0.0.1";
+            account.natTravarsalType = PCApp.Logic.NatTravarsalType.None;
+            account.networkAdapterName = "lo";
+            return account;
+        }
+
+        public string Name { get { return m_name; } }
+
+        /// <summary>Waits for a status report that starts with the text ("Online", "Getcall Child1", "Disconnected Parent 486"), then forgets the reports so far.</summary>
+        public void WaitStatus(string text)
+        {
+            Wait.Until(() => { lock (m_statuses) return m_statuses.Exists(e => e.StartsWith(text)); }, "status " + text);
+            lock (m_statuses) m_statuses.Clear();
+        }
+
+        public bool Saw(string text)
+        {
+            lock (m_statuses) return m_statuses.Exists(e => e.StartsWith(text));
+        }
+
+        public void Dispose()
+        {
+            Logic.Dispose();
+            Intercom.Dispose();
+        }
+    }
+}

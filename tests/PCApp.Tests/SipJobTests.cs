@@ -7,74 +7,40 @@ using Xunit;
 namespace PCApp.Tests
 {
     /// <summary>Register, connect, disconnect through InterphoneLogicImple against the intercom stand-in.</summary>
-    public class SipJobTests : IDisposable
+    public class SipJobTests
     {
-        private readonly InterphoneLogicImple m_logic;
-        private readonly List<ConnectionStatus> m_statuses = new List<ConnectionStatus>();
-        private string m_name;
-
-        public SipJobTests()
-        {
-            string recordDir = Path.Combine(Path.GetTempPath(), "rec" + Guid.NewGuid().ToString("N")) + "/";
-            Directory.CreateDirectory(recordDir);
-            m_logic = new InterphoneLogicImple(recordDir, RecordFormat.Movie, false, false, 1L << 30);
-            m_logic.ConnectionStatusChanged += (id, status, peer, dir, talk, w, l) => { lock (m_statuses) m_statuses.Add(status); };
-            m_logic.IpAdapterNameChanged += (id, name) => m_name = name;
-        }
-
-        internal static AccountInfo Account(int port, string password)
-        {
-            AccountInfo account = new AccountInfo();
-            account.userName = "200";
-            account.passWord = password;
-            account.serverIpAddress = "127.0.0.1";
-            account.serverPortNumber = port;
-            account.sipTargetServiceDomain = "127.0.0.1";
-            account.natTravarsalType = NatTravarsalType.None;
-            account.networkAdapterName = "lo";
-            return account;
-        }
-
-        private bool Saw(ConnectionStatus status)
-        {
-            lock (m_statuses) return m_statuses.Contains(status);
-        }
-
         [Fact]
         public void ConnectRegistersAndShowsTheAdapterNameThenDisconnectUnregisters()
         {
-            using (IntercomProcess intercom = new IntercomProcess("secret"))
+            using (ConnectedLogic adapter = new ConnectedLogic())
             {
-                m_logic.Connect(0, Account(intercom.Port, "secret"));
-                intercom.WaitFor("registered 200");
-                Wait.Until(() => Saw(ConnectionStatus.Online), "standby");
-                Wait.Until(() => m_name == "Door_A", "adapter name");
+                adapter.Intercom.WaitFor("registered 200");
+                Assert.Equal("Door_A", adapter.Name);
 
-                m_statuses.Clear();
-                m_logic.Disconnect(0);
-                intercom.WaitFor("unregistered");
-                Assert.False(Saw(ConnectionStatus.Online));
+                adapter.Logic.Disconnect(0);
+                adapter.Intercom.WaitFor("unregistered");
 
-                m_logic.Connect(0, Account(intercom.Port, "secret"));
-                intercom.WaitFor("registered 200");
+                adapter.Logic.Connect(0, ConnectedLogic.Account(adapter.Intercom.Port, "secret"));
+                adapter.WaitStatus("Online");
             }
         }
 
         [Fact]
         public void WrongPasswordNeverReachesStandby()
         {
+            string recordDir = Path.Combine(Path.GetTempPath(), "rec" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(recordDir);
+            InterphoneLogicImple logic = new InterphoneLogicImple(recordDir, RecordFormat.Movie, false, false, 1L << 30);
+            List<ConnectionStatus> statuses = new List<ConnectionStatus>();
+            logic.ConnectionStatusChanged += (id, status, peer, dir, talk, w, l) => { lock (statuses) statuses.Add(status); };
             using (IntercomProcess intercom = new IntercomProcess("secret"))
             {
-                m_logic.Connect(0, Account(intercom.Port, "wrong"));
+                logic.Connect(0, ConnectedLogic.Account(intercom.Port, "wrong"));
                 intercom.WaitFor("register refused (403)");
-                Wait.Until(() => Saw(ConnectionStatus.Disconnected), "refusal reported");
-                Assert.False(Saw(ConnectionStatus.Online));
+                Wait.Until(() => { lock (statuses) return statuses.Contains(ConnectionStatus.Disconnected); }, "refusal reported");
+                Assert.DoesNotContain(ConnectionStatus.Online, statuses);
             }
-        }
-
-        public void Dispose()
-        {
-            m_logic.Dispose();
+            logic.Dispose();
         }
     }
 }

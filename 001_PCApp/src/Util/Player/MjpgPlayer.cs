@@ -401,7 +401,7 @@ namespace PCApp.Util.Player
                         if (m_imageShowEventHandler != null)
                         {
                             /// イメージファイル
-                            Image image = Image.FromFile(m_directoryName + m_frameList[m_framePosition].fileName);
+                            Image image = Image.FromFile(Path.GetFullPath(m_directoryName + m_frameList[m_framePosition].fileName));
                             /// EventHandlerを呼び出してピクチャボックスに表示する
                             m_imageShowEventHandler.Invoke(image);
                         }
@@ -479,7 +479,7 @@ namespace PCApp.Util.Player
                 return MjpgPlayer.Result.Failure;
             }            
             /// イメージ
-            Image image = Image.FromFile(frameFileName);
+            Image image = Image.FromFile(Path.GetFullPath(frameFileName));
             /// EventHandlerを呼び出してピクチャボックスに表示する
             m_imageShowEventHandler.Invoke(image);
 
