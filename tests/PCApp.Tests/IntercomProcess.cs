@@ -12,7 +12,7 @@ namespace PCApp.Tests
     /// <summary>The intercom stand-in (stubs/Intercom) run on 127.0.0.1, its printed lines kept for the test.</summary>
     internal sealed class IntercomProcess : IDisposable
     {
-        private static int s_nextPort = 25060;
+        private static int s_nextPort = 25060 + (Process.GetCurrentProcess().Id % 200) * 20;
         private readonly Process m_process;
         private readonly List<string> m_lines = new List<string>();
         public readonly int Port;

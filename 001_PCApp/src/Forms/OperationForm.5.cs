@@ -395,6 +395,11 @@ namespace PCApp.Forms
 
         private void ShowImageToVideoPictureBox(Image image)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new SetVideoImageCallback(ShowImageToVideoPictureBox), new object[] { image });
+                return;
+            }
             picVideo.Image = image;
         }
 
