@@ -17,14 +17,7 @@ namespace PCApp.Tests
         [Fact]
         public void MainWindowShowsTwentyDisconnectedSlots()
         {
-            string recordDir = Path.Combine(Path.GetTempPath(), "start" + Guid.NewGuid().ToString("N"));
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VALBETO\VALBETO_JKW"))
-            {
-                key.SetValue("RecDirPath", recordDir + "/");
-            }
-            ErrMsg.colture = new CultureInfo("en");
-            ErrMsg.LoadFromXmlFile();
-
+            string recordDir = InstallerSetup();
             using (OperationForm form = new OperationForm())
             {
                 form.Show();
@@ -38,7 +31,20 @@ namespace PCApp.Tests
             }
         }
 
-        private static IEnumerable<Control> Descendants(Control control)
+        /// <summary>What the installer and PCApplication.Main do before the window: RecDirPath and the message table.</summary>
+        internal static string InstallerSetup()
+        {
+            string recordDir = Path.Combine(Path.GetTempPath(), "start" + Guid.NewGuid().ToString("N"));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VALBETO\VALBETO_JKW"))
+            {
+                key.SetValue("RecDirPath", recordDir + "/");
+            }
+            ErrMsg.colture = new CultureInfo("en");
+            ErrMsg.LoadFromXmlFile();
+            return recordDir;
+        }
+
+        internal static IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)
             {

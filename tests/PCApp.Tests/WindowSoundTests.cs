@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PCApp.Forms;
+using PCApp.Logic;
+using Xunit;
+
+namespace PCApp.Tests
+{
+    /// <summary>The main window's sounds, as the sound device stand-in records them (PCAPP_SOUND_LOG).</summary>
+    public class WindowSoundTests : IDisposable
+    {
+        private readonly OperationForm m_form;
+        private readonly IntercomProcess m_intercom;
+        private readonly string m_soundLog = Path.GetTempFileName();
+
+        public WindowSoundTests()
+        {
+            Environment.SetEnvironmentVariable("PCAPP_SOUND_LOG", m_soundLog);
+            StartTests.InstallerSetup();
+            m_form = new OperationForm();
+            m_form.Show();
+            m_intercom = new IntercomProcess("secret");
+            IInterphoneLogic logic = (IInterphoneLogic)typeof(OperationForm).GetField("m_interphoneLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_form);
+            logic.Connect(0, ConnectedLogic.Account(m_intercom.Port, "secret"));
+            IpAdapterListItem slot = StartTests.Descendants(m_form).OfType<IpAdapterListItem>().Single(s => s.ConnectionID == 0);
+            Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "standby");
+        }
+
+        /// <summary>Waits while the window handles its messages.</summary>
+        private static void Pump(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new TimeoutException(what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        private void PumpSound(string line)
+        {
+            Pump(() => File.ReadAllText(m_soundLog).Contains(line), line + " in " + File.ReadAllText(m_soundLog));
+        }
+
+        [Fact]
+        public void DoorAndMasterStationCallsRingTheirTones()
+        {
+            m_intercom.Send("ring 301");
+            PumpSound("play CallTone1.wav");
+            m_intercom.Send("hangup");
+            m_intercom.WaitFor("ended");
+            m_intercom.Send("ring 300");
+            PumpSound("play CallTone3.wav");
+        }
+
+        [Fact]
+        public void AlarmLoopsUntilTheSensorsGoOff()
+        {
+            m_intercom.Send("alarm off on off off off");
+            PumpSound("play Alarm1.wav volume=");
+            Assert.Contains("loop=true", File.ReadAllLines(m_soundLog).Last(l => l.Contains("play Alarm1.wav")));
+            File.WriteAllText(m_soundLog, "");
+            m_intercom.Send("alarm off off off off off");
+            PumpSound("stop Alarm1.wav");
+        }
+
+        public void Dispose()
+        {
+            m_form.Close();
+            m_form.Dispose();
+            m_intercom.Dispose();
+            Environment.SetEnvironmentVariable("PCAPP_SOUND_LOG", null);
+        }
+    }
+}
