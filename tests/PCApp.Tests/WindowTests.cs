@@ -10,14 +10,14 @@ using Xunit;
 
 namespace PCApp.Tests
 {
-    /// <summary>The main window's sounds, as the sound device stand-in records them (PCAPP_SOUND_LOG).</summary>
-    public class WindowSoundTests : IDisposable
+    /// <summary>The main window with an adapter: its picture and its sounds, as the sound device stand-in records them (PCAPP_SOUND_LOG).</summary>
+    public class WindowTests : IDisposable
     {
         private readonly OperationForm m_form;
         private readonly IntercomProcess m_intercom;
         private readonly string m_soundLog = Path.GetTempFileName();
 
-        public WindowSoundTests()
+        public WindowTests()
         {
             Environment.SetEnvironmentVariable("PCAPP_SOUND_LOG", m_soundLog);
             StartTests.InstallerSetup();
@@ -48,10 +48,12 @@ namespace PCApp.Tests
         }
 
         [Fact]
-        public void DoorAndMasterStationCallsRingTheirTones()
+        public void DoorCallShowsTheDoorPictureAndCallsRingTheirTones()
         {
+            PictureBox video = (PictureBox)typeof(OperationForm).GetField("picVideo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_form);
             m_intercom.Send("ring 301");
             PumpSound("play CallTone1.wav");
+            Pump(() => video.Image != null, "door picture in the video area");
             m_intercom.Send("hangup");
             m_intercom.WaitFor("ended");
             m_intercom.Send("ring 300");
