@@ -6,7 +6,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 rec=${PCAPP_REC_DIR:-$HOME/PCAppRecord}
 reg=${MONO_REGISTRY_ROOT:-/etc/mono/registry}/LocalMachine/software/valbeto/valbeto_jkw
 mkdir -p "$rec" "$reg"
-[ -f "$reg/values.xml" ] || printf '<values>\n  <value name="RecDirPath" type="string">%s/</value>\n</values>\n' "$rec" > "$reg/values.xml"
+printf '<values>\n  <value name="RecDirPath" type="string">%s/</value>\n</values>\n' "$rec" > "$reg/values.xml"
 export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all LANG=${LANG:-en_US.UTF-8}
 cd "$here/001_PCApp/bin/Debug/net48"
 exec mono PCApp.exe "$@"

@@ -34,14 +34,16 @@ namespace PCApp.Tests
         /// <summary>What the installer and PCApplication.Main do before the window: RecDirPath and the message table.</summary>
         internal static string InstallerSetup()
         {
-            string recordDir = Path.Combine(Path.GetTempPath(), "start" + Guid.NewGuid().ToString("N"));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VALBETO\VALBETO_JKW"))
             {
-                key.SetValue("RecDirPath", recordDir + "/");
+                if (key.GetValue("RecDirPath") == null)
+                {
+                    key.SetValue("RecDirPath", Path.Combine(Path.GetTempPath(), "PCAppRecord") + "/");
+                }
+                ErrMsg.colture = new CultureInfo("en");
+                ErrMsg.LoadFromXmlFile();
+                return (string)key.GetValue("RecDirPath");
             }
-            ErrMsg.colture = new CultureInfo("en");
-            ErrMsg.LoadFromXmlFile();
-            return recordDir;
         }
 
         internal static IEnumerable<Control> Descendants(Control control)
