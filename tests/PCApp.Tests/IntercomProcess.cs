@@ -17,16 +17,25 @@ namespace PCApp.Tests
         private readonly List<string> m_lines = new List<string>();
         public readonly int Port;
 
-        public IntercomProcess(string password, string extraArgs = "")
+        /// <summary>The intercom stand-in, on 127.0.0.1 or, given a host, inside its network namespace at its address.</summary>
+        public IntercomProcess(string password, string extraArgs = "", NetnsHost host = null)
+            : this("Intercom", "--password " + password + " --name Door_A " + extraArgs, "listening", host, Interlocked.Add(ref s_nextPort, 2))
         {
-            Port = Interlocked.Add(ref s_nextPort, 2);
-            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Intercom/bin/Debug/net48/Intercom.exe"));
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --address 127.0.0.1 --port " + Port + " --password " + password + " --name Door_A " + extraArgs)
+        }
+
+        /// <summary>A stand-in program of stubs/ (by its name) started with the arguments (and, given a port, its address and port); ready once it printed the text.</summary>
+        public IntercomProcess(string stub, string args, string ready, NetnsHost host = null, int port = 0)
+        {
+            Port = port;
+            if (port != 0) args = "--address " + (host == null ? "127.0.0.1" : host.Address) + " --port " + port + " " + args;
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/" + stub + "/bin/Debug/net48/" + stub + ".exe"));
+            args = "\"" + exe + "\" " + args;
+            ProcessStartInfo info = new ProcessStartInfo(host == null ? "mono" : "ip", host == null ? args : "netns exec " + host.Name + " mono " + args)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
             m_process = Process.Start(info);
             m_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_lines) { m_lines.Add(e.Data); Monitor.PulseAll(m_lines); } };
             m_process.BeginOutputReadLine();
-            WaitFor("listening");
+            WaitFor(ready);
         }
 
         public void Send(string command)
@@ -63,6 +72,59 @@ namespace PCApp.Tests
         }
     }
 
+    /// <summary>
+    /// A test host: a network namespace that the test makes, joined to this machine by a veth pair
+    /// (PcNic 10.209.N.1/24 here, 10.209.N.2/24 there); routed, the host's Address is 10.210.N.2,
+    /// outside PcNic's subnet. Dispose removes the namespace and with it the pair.
+    /// </summary>
+    internal sealed class NetnsHost : IDisposable
+    {
+        private static int s_count;
+        public readonly string Name, PcNic, PcAddress, Address;
+
+        public NetnsHost(bool routed = false)
+        {
+            int pid = Process.GetCurrentProcess().Id, k = Interlocked.Increment(ref s_count), n = (pid + k) % 250;
+            Name = "pcapp" + pid + "n" + k;
+            PcNic = "pv" + pid + "a" + k;
+            PcAddress = "10.209." + n + ".1";
+            Address = (routed ? "10.210." : "10.209.") + n + ".2";
+            Ip("netns add " + Name);
+            Ip("link add " + PcNic + " type veth peer name pv" + pid + "b" + k + " netns " + Name);
+            Ip("addr add " + PcAddress + "/24 dev " + PcNic);
+            Ip("link set " + PcNic + " up");
+            Ip("-n " + Name + " addr add 10.209." + n + ".2/24 dev pv" + pid + "b" + k);
+            Ip("-n " + Name + " link set pv" + pid + "b" + k + " up");
+            Ip("-n " + Name + " link set lo up");
+            if (routed)
+            {
+                Ip("-n " + Name + " addr add " + Address + "/32 dev lo");
+                Ip("route add " + Address + "/32 via 10.209." + n + ".2 dev " + PcNic);
+            }
+        }
+
+        /// <summary>Sets this side of the pair up or down.</summary>
+        public void SetPcLink(bool up)
+        {
+            Ip("link set " + PcNic + (up ? " up" : " down"));
+        }
+
+        private static void Ip(string args)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo("ip", args) { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                string error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new InvalidOperationException("ip " + args + ": " + error);
+            }
+        }
+
+        public void Dispose()
+        {
+            Ip("netns del " + Name);
+        }
+    }
+
     /// <summary>Waits until a condition holds, polling.</summary>
     internal static class Wait
     {
@@ -93,7 +155,8 @@ namespace PCApp.Tests
         private string m_name;
 
         public ConnectedLogic(PCApp.Logic.RecordFormat format = PCApp.Logic.RecordFormat.Movie, bool autoRecord = false,
-            long maxRecordSize = 1L << 30, string intercomArgs = "", Action<PCApp.Logic.InterphoneLogicImple> subscribe = null)
+            long maxRecordSize = 1L << 30, string intercomArgs = "", Action<PCApp.Logic.InterphoneLogicImple> subscribe = null,
+            NetnsHost host = null, PCApp.Logic.NatTravarsalType nat = PCApp.Logic.NatTravarsalType.None)
         {
             Directory.CreateDirectory(RecordDir);
             Logic = new PCApp.Logic.InterphoneLogicImple(RecordDir, format, autoRecord, true, maxRecordSize);
@@ -101,22 +164,24 @@ namespace PCApp.Tests
             Logic.IpAdapterNameChanged += (id, name) => m_name = name;
             Logic.VideoChanged += (image, type) => { };   // as the window does: the frames are shown (and recorded)
             if (subscribe != null) subscribe(Logic);
-            Intercom = new IntercomProcess("secret", intercomArgs);
-            Logic.Connect(0, Account(Intercom.Port, "secret"));
+            Intercom = new IntercomProcess("secret", intercomArgs, host);
+            PCApp.Logic.AccountInfo account = Account(Intercom.Port, "secret", host);
+            account.natTravarsalType = nat;
+            Logic.Connect(0, account);
             WaitStatus("Online");
             Wait.Until(() => m_name != null, "adapter name");
         }
 
-        public static PCApp.Logic.AccountInfo Account(int port, string password)
+        public static PCApp.Logic.AccountInfo Account(int port, string password, NetnsHost host = null)
         {
             PCApp.Logic.AccountInfo account = new PCApp.Logic.AccountInfo();
             account.userName = "200";
             account.passWord = password;
-            account.serverIpAddress = "127.0.0.1";
+            account.serverIpAddress = host == null ? "127.0.0.1" : host.Address;
             account.serverPortNumber = port;
-            account.sipTargetServiceDomain = "127.0.0.1";
+            account.sipTargetServiceDomain = account.serverIpAddress;
             account.natTravarsalType = PCApp.Logic.NatTravarsalType.None;
-            account.networkAdapterName = "lo";
+            account.networkAdapterName = host == null ? "lo" : host.PcNic;
             return account;
         }
 
