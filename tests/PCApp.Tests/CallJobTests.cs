@@ -141,6 +141,31 @@ namespace PCApp.Tests
             Assert.True((DateTime.Now - start).TotalSeconds >= PCApp.Connections.SipStateCheckTimer.TIMER_LIMIT_MONITOR - 1);
         }
 
+        [Fact]
+        public void TaskbarColourIsRedWhileADoorCallsYellowWhileCallingTheMasterGreenWhileTalkingOrMonitoring()
+        {
+            Assert.Equal(TaskBarBgColor.NONE, m_adapter.Logic.GetTaskBarStateColor());
+            m_adapter.Intercom.Send("ring 301");
+            m_adapter.WaitStatus("Getcall Child1");
+            Assert.Equal(TaskBarBgColor.RED, m_adapter.Logic.GetTaskBarStateColor());
+            m_adapter.Logic.BeginTalk(0);
+            m_adapter.WaitStatus("Connected Child1");
+            Assert.Equal(TaskBarBgColor.GREEN, m_adapter.Logic.GetTaskBarStateColor());
+            m_adapter.Logic.EndTalk(0);
+            m_adapter.WaitStatus("Online");
+
+            m_adapter.Logic.Call(0);
+            m_adapter.WaitStatus("Ringing Parent");
+            Assert.Equal(TaskBarBgColor.YELLOW, m_adapter.Logic.GetTaskBarStateColor());
+            m_adapter.Intercom.Send("busy");
+            m_adapter.WaitStatus("Disconnected Parent");
+            Assert.Equal(TaskBarBgColor.NONE, m_adapter.Logic.GetTaskBarStateColor());
+
+            m_adapter.Logic.Monitor(0);
+            m_adapter.WaitStatus("Connected Child");
+            Assert.Equal(TaskBarBgColor.GREEN, m_adapter.Logic.GetTaskBarStateColor());
+        }
+
         public void Dispose()
         {
             m_adapter.Dispose();

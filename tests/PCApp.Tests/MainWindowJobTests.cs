@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PCApp.Forms;
+using PCApp.Logic;
+using Xunit;
+
+namespace PCApp.Tests
+{
+    /// <summary>The main window with one adapter in Adapter.config: taskbar colour, web settings page, reorder, window modes and close.</summary>
+    public class MainWindowJobTests
+    {
+        private static readonly string s_adapterConfig = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Adapter.config");
+
+        [Fact]
+        public void MainWindowShowsTheCallOnTheTaskbarOpensTheWebPageReordersAndUnregistersOnClose()
+        {
+            string browserLog = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("PCAPP_BROWSER_LOG", browserLog);
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/bin")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VALBETO\VALBETO_JKW"))
+            {
+                key.SetValue("RecDirPath", Path.Combine(Path.GetTempPath(), "main" + Guid.NewGuid().ToString("N")) + "/");
+            }
+            ErrMsg.colture = new CultureInfo("en");
+            ErrMsg.LoadFromXmlFile();
+            OperationForm.s_currentSelectIpAdapterListItem = null;
+            using (IntercomProcess intercom = new IntercomProcess("secret"))
+            {
+                try
+                {
+                    WriteAdapterConfig(intercom.Port);
+                    OperationForm form = new OperationForm();
+                    form.Show();
+                    IpAdapterListItem slot = Slots(form).First(s => s.Name == "ipAdapterListItem0");
+                    Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online");
+
+                    intercom.Send("ring 301");
+                    Pump(() => TaskbarListClass.StateOf(form.Handle) == TBPFLAG.TBPF_ERROR, "red taskbar while the door calls");
+                    intercom.Send("hangup");
+                    Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online again");
+                    Assert.Equal(TBPFLAG.TBPF_NOPROGRESS, TaskbarListClass.StateOf(form.Handle));
+
+                    if (OperationForm.s_currentSelectIpAdapterListItem != slot) Click(form, "OnClickListItem", slot);   // the call may have selected it
+                    Click(form, "picSettings_MouseClick");
+                    Pump(() => File.ReadAllText(browserLog).Length > 0, "browser opened");
+                    Assert.Equal("https://127.0.0.1:8443/cgi-bin/index.cgi?login_name=admin+user&password=p%26ss&menutype=0\n", File.ReadAllText(browserLog));
+
+                    Click(form, "picDown_MouseClick");
+                    Assert.Equal(98, new ConfigRegist().IpAdapterConfigGetItem("ipAdapterListItem0").Location.Y);
+                    Assert.Equal(68, new ConfigRegist().IpAdapterConfigGetItem("ipAdapterListItem1").Location.Y);
+
+                    Click(form, "picReduce_MouseClick");
+                    Assert.Equal(390, (int)form.Region.GetBounds(form.CreateGraphics()).Width);
+                    Click(form, "picMaxA_MouseClick");
+                    Assert.Equal(1004, (int)form.Region.GetBounds(form.CreateGraphics()).Width);
+                    Click(form, "picCloseB_MouseClick");
+                    intercom.WaitFor("unregistered");
+
+                    using (OperationForm next = new OperationForm())
+                    {
+                        next.Show();
+                        Assert.Equal(98, Slots(next).First(s => s.Name == "ipAdapterListItem0").Location.Y);
+                        next.Close();
+                    }
+                }
+                finally
+                {
+                    File.Delete(s_adapterConfig);
+                }
+            }
+        }
+
+        /// <summary>Adapter.config as registration leaves it: twenty slots, the first registered at the intercom stand-in.</summary>
+        private static void WriteAdapterConfig(int port)
+        {
+            List<IpAdapterListItem> items = new List<IpAdapterListItem>();
+            for (int i = 0; i < 20; i++)
+            {
+                IpAdapterListItem item = new IpAdapterListItem { Name = "ipAdapterListItem" + i, Location = new Point(420, 68 + 30 * i) };
+                item.SetNo((i + 1).ToString());
+                items.Add(item);
+            }
+            items[0].RegFlag = true;
+            items[0].SetIpAddress("127.0.0.1");
+            items[0].portNum = port.ToString();
+            items[0].webPortNum = "8443";
+            items[0].UserId = "admin user";
+            items[0].UserPass = "p&ss";
+            items[0].SipPassWord = "secret";
+            items[0].nic = "lo";
+            items[0].upnpConnectType = NatTravarsalType.None;
+            new ConfigRegist().IpAdapterConfigSaveAll(items);
+        }
+
+        private static IEnumerable<IpAdapterListItem> Slots(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is IpAdapterListItem) yield return (IpAdapterListItem)child;
+                foreach (IpAdapterListItem slot in Slots(child)) yield return slot;
+            }
+        }
+
+        /// <summary>A left click on the form's control, through its handler.</summary>
+        private static void Click(OperationForm form, string handler, object sender = null)
+        {
+            typeof(OperationForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { sender, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+        }
+
+        /// <summary>Waits while the window's messages are handled (the logic reports through Invoke).</summary>
+        private static void Pump(Func<bool> condition, string what)
+        {
+            Wait.Until(() => { Application.DoEvents(); return condition(); }, what);
+        }
+    }
+}
