@@ -31,9 +31,9 @@ namespace PCApp.Tests
         }
 
         /// <summary>Waits while the window handles its messages.</summary>
-        private static void Pump(Func<bool> condition, string what)
+        private static void Pump(Func<bool> condition, string what, int seconds = 10)
         {
-            DateTime end = DateTime.Now.AddSeconds(10);
+            DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
                 if (DateTime.Now > end) throw new TimeoutException(what);
@@ -42,9 +42,9 @@ namespace PCApp.Tests
             }
         }
 
-        private void PumpSound(string line)
+        private void PumpSound(string line, int seconds = 10)
         {
-            Pump(() => File.ReadAllText(m_soundLog).Contains(line), line + " in " + File.ReadAllText(m_soundLog));
+            Pump(() => File.ReadAllText(m_soundLog).Contains(line), line + " in " + File.ReadAllText(m_soundLog), seconds);
         }
 
         [Fact]
@@ -69,6 +69,19 @@ namespace PCApp.Tests
             File.WriteAllText(m_soundLog, "");
             m_intercom.Send("alarm off off off off off");
             PumpSound("stop Alarm1.wav");
+        }
+
+        [Fact]
+        public void WithAutoStopTheAlarmStopsByItselfAfterItsRingTime()
+        {
+            m_intercom.Send("autostop on");
+            m_intercom.WaitFor("sent MESSAGE");
+            m_intercom.Send("alarm on off off off off");
+            PumpSound("play Alarm1.wav volume=");
+            DateTime start = DateTime.Now;
+            File.WriteAllText(m_soundLog, "");
+            PumpSound("stop Alarm1.wav", 45);
+            Assert.True((DateTime.Now - start).TotalSeconds >= 25);
         }
 
         public void Dispose()
