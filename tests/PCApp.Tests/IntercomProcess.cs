@@ -156,7 +156,7 @@ namespace PCApp.Tests
 
         public ConnectedLogic(PCApp.Logic.RecordFormat format = PCApp.Logic.RecordFormat.Movie, bool autoRecord = false,
             long maxRecordSize = 1L << 30, string intercomArgs = "", Action<PCApp.Logic.InterphoneLogicImple> subscribe = null,
-            NetnsHost host = null, PCApp.Logic.NatTravarsalType nat = PCApp.Logic.NatTravarsalType.None)
+            NetnsHost host = null, PCApp.Logic.NatTravarsalType nat = PCApp.Logic.NatTravarsalType.None, Func<PCApp.Logic.AccountInfo, PCApp.Logic.AccountInfo> setAccount = null)
         {
             Directory.CreateDirectory(RecordDir);
             Logic = new PCApp.Logic.InterphoneLogicImple(RecordDir, format, autoRecord, true, maxRecordSize);
@@ -167,6 +167,7 @@ namespace PCApp.Tests
             Intercom = new IntercomProcess("secret", intercomArgs, host);
             PCApp.Logic.AccountInfo account = Account(Intercom.Port, "secret", host);
             account.natTravarsalType = nat;
+            if (setAccount != null) account = setAccount(account);
             Logic.Connect(0, account);
             WaitStatus("Online");
             Wait.Until(() => m_name != null, "adapter name");
