@@ -137,6 +137,12 @@ namespace PCApp.Tests
                 Thread.Sleep(50);
             }
         }
+
+        /// <summary>Waits while the window's messages are handled (the logic reports to it through Invoke).</summary>
+        public static void Pumping(Func<bool> condition, string what, int timeoutMs = 10000)
+        {
+            Until(() => { System.Windows.Forms.Application.DoEvents(); return condition(); }, what, timeoutMs);
+        }
     }
 }
 

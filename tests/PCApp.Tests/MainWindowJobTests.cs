@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using PCApp.Forms;
 using PCApp.Logic;
 using Xunit;
@@ -21,15 +19,8 @@ namespace PCApp.Tests
         [Fact]
         public void MainWindowShowsTheCallOnTheTaskbarOpensTheWebPageReordersAndUnregistersOnClose()
         {
-            string browserLog = Path.GetTempFileName();
-            Environment.SetEnvironmentVariable("PCAPP_BROWSER_LOG", browserLog);
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/bin")) + ":" + Environment.GetEnvironmentVariable("PATH"));
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VALBETO\VALBETO_JKW"))
-            {
-                key.SetValue("RecDirPath", Path.Combine(Path.GetTempPath(), "main" + Guid.NewGuid().ToString("N")) + "/");
-            }
-            ErrMsg.colture = new CultureInfo("en");
-            ErrMsg.LoadFromXmlFile();
+            string browserLog = StartTests.UseBrowserStandIn();
+            StartTests.InstallerSetup();
             OperationForm.s_currentSelectIpAdapterListItem = null;
             using (IntercomProcess intercom = new IntercomProcess("secret"))
             {
@@ -38,18 +29,18 @@ namespace PCApp.Tests
                     WriteAdapterConfig(intercom.Port);
                     OperationForm form = new OperationForm();
                     form.Show();
-                    IpAdapterListItem slot = Slots(form).First(s => s.Name == "ipAdapterListItem0");
-                    Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online");
+                    IpAdapterListItem slot = StartTests.Descendants(form).OfType<IpAdapterListItem>().First(s => s.Name == "ipAdapterListItem0");
+                    Wait.Pumping(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online");
 
                     intercom.Send("ring 301");
-                    Pump(() => TaskbarListClass.StateOf(form.Handle) == TBPFLAG.TBPF_ERROR, "red taskbar while the door calls");
+                    Wait.Pumping(() => TaskbarListClass.StateOf(form.Handle) == TBPFLAG.TBPF_ERROR, "red taskbar while the door calls");
                     intercom.Send("hangup");
-                    Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online again");
+                    Wait.Pumping(() => slot.StatusIconNo == ConnectionStatus.Online, "slot online again");
                     Assert.Equal(TBPFLAG.TBPF_NOPROGRESS, TaskbarListClass.StateOf(form.Handle));
 
                     if (OperationForm.s_currentSelectIpAdapterListItem != slot) Click(form, "OnClickListItem", slot);   // the call may have selected it
                     Click(form, "picSettings_MouseClick");
-                    Pump(() => File.ReadAllText(browserLog).Length > 0, "browser opened");
+                    Wait.Pumping(() => File.ReadAllText(browserLog).Length > 0, "browser opened");
                     Assert.Equal("https://127.0.0.1:8443/cgi-bin/index.cgi?login_name=admin+user&password=p%26ss&menutype=0\n", File.ReadAllText(browserLog));
 
                     Click(form, "picDown_MouseClick");
@@ -66,7 +57,7 @@ namespace PCApp.Tests
                     using (OperationForm next = new OperationForm())
                     {
                         next.Show();
-                        Assert.Equal(98, Slots(next).First(s => s.Name == "ipAdapterListItem0").Location.Y);
+                        Assert.Equal(98, StartTests.Descendants(next).OfType<IpAdapterListItem>().First(s => s.Name == "ipAdapterListItem0").Location.Y);
                         next.Close();
                     }
                 }
@@ -99,26 +90,11 @@ namespace PCApp.Tests
             new ConfigRegist().IpAdapterConfigSaveAll(items);
         }
 
-        private static IEnumerable<IpAdapterListItem> Slots(Control control)
-        {
-            foreach (Control child in control.Controls)
-            {
-                if (child is IpAdapterListItem) yield return (IpAdapterListItem)child;
-                foreach (IpAdapterListItem slot in Slots(child)) yield return slot;
-            }
-        }
-
         /// <summary>A left click on the form's control, through its handler.</summary>
         private static void Click(OperationForm form, string handler, object sender = null)
         {
             typeof(OperationForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form, new object[] { sender, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
-        }
-
-        /// <summary>Waits while the window's messages are handled (the logic reports through Invoke).</summary>
-        private static void Pump(Func<bool> condition, string what)
-        {
-            Wait.Until(() => { Application.DoEvents(); return condition(); }, what);
         }
     }
 }

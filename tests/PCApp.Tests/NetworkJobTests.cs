@@ -96,16 +96,7 @@ namespace PCApp.Tests
             ErrMsg.colture = new CultureInfo("en");
             ErrMsg.LoadFromXmlFile();
             List<string> messages = new List<string>();
-            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };   // answers the message boxes of the modal loop
-            closer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                {
-                    messages.Add((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));   // Mono's message box
-                    box.Close();
-                }
-            };
-            closer.Start();
+            System.Windows.Forms.Timer closer = StartTests.AnswerMessageBoxes(messages);
             IpAdapterListItem target = FixedPortItem(ConnectionStatus.Disconnected, "6000"), other = FixedPortItem(ConnectionStatus.Online, "7000");
             try
             {

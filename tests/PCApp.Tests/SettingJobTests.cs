@@ -16,23 +16,12 @@ namespace PCApp.Tests
         public void CapacityOutOfRangeIsRefusedAndAChangedCapacityIsSavedAskingForARestart()
         {
             string config = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "PCApp.config");
-            string browserLog = Path.GetTempFileName();
-            Environment.SetEnvironmentVariable("PCAPP_BROWSER_LOG", browserLog);
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/bin")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+            string browserLog = StartTests.UseBrowserStandIn();
             ErrMsg.colture = new CultureInfo("en");
             System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en");   // as run-pcapp.sh's LANG gives; first run takes the OS language
             ErrMsg.LoadFromXmlFile();
             List<string> messages = new List<string>();
-            Timer closer = new Timer { Interval = 100 };   // answers the message boxes of the modal loop
-            closer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                {
-                    messages.Add((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));   // Mono's message box
-                    box.Close();
-                }
-            };
-            closer.Start();
+            Timer closer = StartTests.AnswerMessageBoxes(messages);
             try
             {
                 using (SettingForm form = new SettingForm(new ConfigRegist()))

@@ -46,6 +46,31 @@ namespace PCApp.Tests
             }
         }
 
+        /// <summary>Puts the browser stand-in (stubs/bin) on PATH and returns the file it writes to.</summary>
+        internal static string UseBrowserStandIn()
+        {
+            string browserLog = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("PCAPP_BROWSER_LOG", browserLog);
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/bin")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+            return browserLog;
+        }
+
+        /// <summary>Answers the message boxes of a modal loop, keeping their texts (read from Mono's message box).</summary>
+        internal static Timer AnswerMessageBoxes(List<string> messages)
+        {
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    messages.Add((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));
+                    box.Close();
+                }
+            };
+            closer.Start();
+            return closer;
+        }
+
         internal static IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)

@@ -27,24 +27,12 @@ namespace PCApp.Tests
             IInterphoneLogic logic = (IInterphoneLogic)typeof(OperationForm).GetField("m_interphoneLogic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_form);
             logic.Connect(0, ConnectedLogic.Account(m_intercom.Port, "secret"));
             IpAdapterListItem slot = StartTests.Descendants(m_form).OfType<IpAdapterListItem>().Single(s => s.ConnectionID == 0);
-            Pump(() => slot.StatusIconNo == ConnectionStatus.Online, "standby");
-        }
-
-        /// <summary>Waits while the window handles its messages.</summary>
-        private static void Pump(Func<bool> condition, string what, int seconds = 10)
-        {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition())
-            {
-                if (DateTime.Now > end) throw new TimeoutException(what);
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            Wait.Pumping(() => slot.StatusIconNo == ConnectionStatus.Online, "standby");
         }
 
         private void PumpSound(string line, int seconds = 10)
         {
-            Pump(() => File.ReadAllText(m_soundLog).Contains(line), line + " in " + File.ReadAllText(m_soundLog), seconds);
+            Wait.Pumping(() => File.ReadAllText(m_soundLog).Contains(line), line + " in " + File.ReadAllText(m_soundLog), seconds * 1000);
         }
 
         [Fact]
@@ -53,7 +41,7 @@ namespace PCApp.Tests
             PictureBox video = (PictureBox)typeof(OperationForm).GetField("picVideo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_form);
             m_intercom.Send("ring 301");
             PumpSound("play CallTone1.wav");
-            Pump(() => video.Image != null, "door picture in the video area");
+            Wait.Pumping(() => video.Image != null, "door picture in the video area");
             m_intercom.Send("hangup");
             m_intercom.WaitFor("ended");
             m_intercom.Send("ring 300");
