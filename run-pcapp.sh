@@ -4,7 +4,7 @@
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 rec=${PCAPP_REC_DIR:-$HOME/PCAppRecord}
-reg=${MONO_REGISTRY_ROOT:-/etc/mono/registry}/LocalMachine/software/valbeto/valbeto_jkw
+reg=${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/valbeto/valbeto_jkw
 mkdir -p "$rec" "$reg"
 printf '<values>\n  <value name="RecDirPath" type="string">%s/</value>\n</values>\n' "$rec" > "$reg/values.xml"
 export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all LANG=${LANG:-en_US.UTF-8}

@@ -1,5 +1,5 @@
 // Stand-in for the IP intercom adapter (a device): the media of one call. A door station's camera
-// (JPEG frames drawn with System.Drawing, one frame per RTP packet, payload type 98, ~5 fps) and a
+// (640x480 JPEG frames drawn with System.Drawing, one frame per RTP packet, payload type 98, ~5 fps) and a
 // 440 Hz PCMU tone (RTP payload type 0, 20 ms / 160 bytes a packet); counts the RTP audio packets
 // that arrive on its own audio port.
 using System;
@@ -107,9 +107,10 @@ namespace Intercom
 
         byte[] Frame()
         {
-            using (var bmp = new Bitmap(320, 240))
+            using (var bmp = new Bitmap(640, 480))
             using (var g = Graphics.FromImage(bmp))
             {
+                g.ScaleTransform(2, 2);
                 g.Clear(Color.FromArgb(30, 60, 90));
                 int x = (m_frames * 8) % 320;
                 g.FillRectangle(Brushes.Orange, x, 180, 40, 40);

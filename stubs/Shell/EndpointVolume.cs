@@ -1,47 +1,32 @@
 // Stand-in for the Windows audio endpoint volume (the default capture endpoint's master volume,
-// IAudioEndpointVolume). Compiled into PCApp. MasterVolume (0.0 to 1.0) is shared by all
-// instances and kept in the file ~/.pcapp-endpoint, so a later start shows it again.
+// IAudioEndpointVolume). Compiled into PCApp. On Windows it and mixer.dll's microphone level are
+// the one level of the same microphone, so MasterVolume (0.0 to 1.0) reads and writes the mixer
+// stand-in's microphone level (0 to 100, stubs/native/mixer.c).
 using System;
-using System.Globalization;
-using System.IO;
+using System.Runtime.InteropServices;
 
 namespace PCApp
 {
     public class EndpointVolume : IDisposable
     {
-        static readonly object sync = new object();
-        static float? level;
+        [DllImport("mixer.dll")]
+        static extern bool GetMicVolume(ref IntPtr volume);
+        [DllImport("mixer.dll")]
+        static extern bool SetMicVolume(int volume);
 
-        static string FilePath
-        {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".pcapp-endpoint"); }
-        }
-
-        /// <summary>Master volume scalar, 0.0 (silent) to 1.0 (full); 1.0 until first set.</summary>
+        /// <summary>Master volume scalar, 0.0 (silent) to 1.0 (full): the microphone level / 100.</summary>
         public float MasterVolume
         {
             get
             {
-                lock (sync)
-                {
-                    if (level == null)
-                    {
-                        float v;
-                        level = File.Exists(FilePath)
-                            && float.TryParse(File.ReadAllText(FilePath).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out v)
-                            && v >= 0f && v <= 1f ? v : 1f;
-                    }
-                    return level.Value;
-                }
+                IntPtr v = IntPtr.Zero;
+                GetMicVolume(ref v);
+                return v.ToInt32() / 100f;
             }
             set
             {
                 if (float.IsNaN(value) || value < 0f || value > 1f) throw new ArgumentOutOfRangeException("value");
-                lock (sync)
-                {
-                    level = value;
-                    File.WriteAllText(FilePath, value.ToString("R", CultureInfo.InvariantCulture) + "\n");
-                }
+                SetMicVolume((int)Math.Round(value * 100));
             }
         }
 

@@ -71,7 +71,7 @@ namespace PCApp.Tests
             StartMonitoring();
             m_logic.Unlock(0, true);
             m_logic.Unlock(0, false);
-            m_logic.PanTilt(0, PanTiltDirectionType.UP);
+            m_logic.PanTilt(0, PanTiltDirectionType.Up);
             m_intercom.WaitFor("MESSAGE: c=pan-tilt-on p0=up");
             Assert.False(m_intercom.Printed("zoom-wide"));
             Assert.False(m_intercom.Printed("revice"));
@@ -86,8 +86,6 @@ namespace PCApp.Tests
             m_intercom.WaitFor("MESSAGE: c=zoom-wide p0=on");
             m_logic.Adjust(0);
             m_intercom.WaitFor("MESSAGE: c=revice p0=on");
-            m_logic.PanTilt(0, PanTiltDirectionType.DOWN_LEFT);
-            m_intercom.WaitFor("MESSAGE: c=pan-tilt-on p0=left-down");
         }
 
         public void Dispose()

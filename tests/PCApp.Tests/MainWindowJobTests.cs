@@ -91,10 +91,10 @@ namespace PCApp.Tests
         }
 
         /// <summary>A left click on the form's control, through its handler.</summary>
-        private static void Click(OperationForm form, string handler, object sender = null)
+        internal static void Click(OperationForm form, string handler, object sender = null, int x = 0, int y = 0)
         {
             typeof(OperationForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { sender, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                .Invoke(form, new object[] { sender, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
     }
 }

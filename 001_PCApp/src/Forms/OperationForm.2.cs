@@ -329,7 +329,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.DOWN_LEFT;
+                    this.pantiltState = (int)PanTiltDirectionType.LeftUp;
                     return;
                 }
             }
@@ -342,7 +342,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.UP;
+                    this.pantiltState = (int)PanTiltDirectionType.Up;
                     return;
                 }
             }
@@ -355,7 +355,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.DOWN_RIGHT;
+                    this.pantiltState = (int)PanTiltDirectionType.RightUp;
                     return;
                 }
             }
@@ -369,7 +369,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.LEFT;
+                    this.pantiltState = (int)PanTiltDirectionType.Left;
                     return;
                 }
             }
@@ -382,7 +382,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.RIGHT;
+                    this.pantiltState = (int)PanTiltDirectionType.Right;
                     return;
                 }
             }
@@ -395,7 +395,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.UP_LEFT;
+                    this.pantiltState = (int)PanTiltDirectionType.LeftDown;
                     return;
                 }
             }
@@ -408,7 +408,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.DOWN;
+                    this.pantiltState = (int)PanTiltDirectionType.Down;
                     return;
                 }
             }
@@ -421,7 +421,7 @@ namespace PCApp.Forms
                 if (e.Y < pt2.Y && e.X < pt2.X)
                 {
                     // ボタンが表示されている場合
-                    this.pantiltState = (int)PanTiltDirectionType.UP_RIGHT;
+                    this.pantiltState = (int)PanTiltDirectionType.RightDown;
                     return;
                 }
             }
@@ -480,7 +480,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.DOWN_LEFT;
+                        this.pantiltState = (int)PanTiltDirectionType.LeftUp;
                         return;
                     }
                 }
@@ -493,7 +493,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.UP;
+                        this.pantiltState = (int)PanTiltDirectionType.Up;
                         return;
                     }
                 }
@@ -506,7 +506,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.DOWN_RIGHT;
+                        this.pantiltState = (int)PanTiltDirectionType.RightUp;
                         return;
                     }
                 }
@@ -520,7 +520,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.LEFT;
+                        this.pantiltState = (int)PanTiltDirectionType.Left;
                         return;
                     }
                 }
@@ -533,7 +533,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.RIGHT;
+                        this.pantiltState = (int)PanTiltDirectionType.Right;
                         return;
                     }
                 }
@@ -546,7 +546,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.UP_LEFT;
+                        this.pantiltState = (int)PanTiltDirectionType.LeftDown;
                         return;
                     }
                 }
@@ -559,7 +559,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.DOWN;
+                        this.pantiltState = (int)PanTiltDirectionType.Down;
                         return;
                     }
                 }
@@ -572,7 +572,7 @@ namespace PCApp.Forms
                     if (e.Y < pt2.Y && e.X < pt2.X)
                     {
                         // ボタンが表示されている場合
-                        this.pantiltState = (int)PanTiltDirectionType.UP_RIGHT;
+                        this.pantiltState = (int)PanTiltDirectionType.RightDown;
                         return;
                     }
                 }

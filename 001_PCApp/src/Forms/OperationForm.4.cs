@@ -792,7 +792,7 @@ namespace PCApp.Forms
 						if (confData.SettingData.eventBalloon)
 						{
 							notifyIcon1.BalloonTipText = labelB03.Text;
-							notifyIcon1.ShowBalloonTip(10 * 1000);
+							ShowBalloonTip(10 * 1000);
 						}
 					}
 					else
@@ -831,7 +831,7 @@ namespace PCApp.Forms
 					{
 						soundmanager.StartAlarm(connectionId);
 
-						if (adpterList[connectionId].AlarmRingTime == -1)
+						if (getAdapterList(connectionId).AlarmRingTime == -1)
 						{
 							break;
 						}
@@ -861,7 +861,7 @@ namespace PCApp.Forms
 
 			int connectionId = (int)state;
 
-			adpterList[connectionId].AlarmFlag = false;
+			getAdapterList(connectionId).AlarmFlag = false;
 
 			foreach (IpAdapterListItem adapter in adpterList)
 			{

@@ -205,7 +205,7 @@ namespace PCApp.Forms
                             {
                                notifyIcon1.BalloonTipText = labelB01.Text;
                             }
-                            notifyIcon1.ShowBalloonTip(10000);
+                            ShowBalloonTip(10000);
                         }
                         if (confData.SettingData.eventChime && this.TeleCallFind())
                         {
@@ -219,7 +219,7 @@ namespace PCApp.Forms
                         if (confData.SettingData.eventBalloon)
                         {
                             notifyIcon1.BalloonTipText = labelB02.Text;
-                            notifyIcon1.ShowBalloonTip(10000);
+                            ShowBalloonTip(10000);
                         }
                         if (confData.SettingData.eventChime && this.TeleCallFind())
                         {
@@ -403,6 +403,17 @@ namespace PCApp.Forms
             picVideo.Image = image;
         }
 
+        //バルーンはフォームのスレッドで表示する
+        private void ShowBalloonTip(int timeout)
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action<int>(ShowBalloonTip), new object[] { timeout });
+                return;
+            }
+            notifyIcon1.ShowBalloonTip(timeout);
+        }
+
         public IpAdapterListItem getAdapterList(int id) {
             foreach(Object lb in adpterList){
                 IpAdapterListItem iplist = (IpAdapterListItem)lb;
@@ -428,7 +439,7 @@ namespace PCApp.Forms
             Int64 ts = (Int64)fts;
             if (ts > di.TotalFreeSpace) {
                 notifyIcon1.BalloonTipText = labelB04.Text;
-                notifyIcon1.ShowBalloonTip(10000);                         
+                ShowBalloonTip(10000);                         
             }
         }
 

@@ -619,7 +619,7 @@ namespace PCApp.Forms
             {
                 notifyIcon1.BalloonTipText = labelB04.Text;
             }
-            notifyIcon1.ShowBalloonTip(10000);
+            ShowBalloonTip(10000);
         }
 
         private void InterphoneLogic_TopPriorityCallChanged_BeforeMediaProcess(int connectionId)
@@ -684,7 +684,7 @@ namespace PCApp.Forms
 
         private void InterphoneLogic_AlarmRingTimeChanged(int connectionId, int alarmRingTime)
         {
-            adpterList[connectionId].AlarmRingTime = alarmRingTime;
+            getAdapterList(connectionId).AlarmRingTime = alarmRingTime;
         }
 
         private void InterphoneLogic_VideoChanged(Image image, VideoType videoType)

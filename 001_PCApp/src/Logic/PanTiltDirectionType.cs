@@ -36,8 +36,6 @@ namespace PCApp.Logic
         /// <summary>
         /// 右下
         /// </summary>
-        RightDown,
-        UP = Up, DOWN = Down, LEFT = Left, RIGHT = Right,
-        UP_LEFT = LeftUp, DOWN_LEFT = LeftDown, UP_RIGHT = RightUp, DOWN_RIGHT = RightDown
+        RightDown
     }
 }
