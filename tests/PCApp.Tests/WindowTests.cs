@@ -93,20 +93,15 @@ namespace PCApp.Tests
                 MainWindowJobTests.Click(m_form, "OnClickListItem", Slot(0));
                 MainWindowJobTests.Click(m_form, "picDown_MouseClick");
                 Assert.True(Slot(0).Location.Y > Slot(1).Location.Y);
-                AlarmStopsByItselfAfterItsRingTime();
+                m_intercom.Send("autostop on");
+                m_intercom.WaitFor("sent MESSAGE");
+                m_intercom.Send("alarm on off off off off");
+                PumpSound("play Alarm1.wav volume=");
+                DateTime start = DateTime.Now;
+                File.WriteAllText(m_soundLog, "");
+                PumpSound("stop Alarm1.wav", 45);
+                Assert.True((DateTime.Now - start).TotalSeconds >= 25);
             }
-        }
-
-        private void AlarmStopsByItselfAfterItsRingTime()
-        {
-            m_intercom.Send("autostop on");
-            m_intercom.WaitFor("sent MESSAGE");
-            m_intercom.Send("alarm on off off off off");
-            PumpSound("play Alarm1.wav volume=");
-            DateTime start = DateTime.Now;
-            File.WriteAllText(m_soundLog, "");
-            PumpSound("stop Alarm1.wav", 45);
-            Assert.True((DateTime.Now - start).TotalSeconds >= 25);
         }
 
         [Fact]
