@@ -338,12 +338,12 @@ namespace PCApp.Connections
         /// <summary>
         /// Copies at most count UTF-16 units and stops at the first null, then fills the rest of
         /// the count with nulls. For count 5 and source "ab", the destination gets a, b and three
-        /// nulls, and nothing past count is written.
+        /// nulls, and nothing past count is written. A null source (a null string) gives an empty slot.
         /// </summary>
         private static unsafe void CopyWideString(char* destination, char* source, int count)
         {
             int i = 0;
-            for (; i < count && '\0' != source[i]; ++i)
+            for (; i < count && null != source && '\0' != source[i]; ++i)
             {
                 destination[i] = source[i];
             }

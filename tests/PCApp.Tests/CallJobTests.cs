@@ -131,6 +131,34 @@ namespace PCApp.Tests
             m_adapter.Intercom.WaitFor("c=press-talk p0=off");
         }
 
+        /// <summary>A second adapter: no call while the first talks with a door station or the master station, no monitoring while the first calls the master.</summary>
+        [Fact]
+        public void AnotherAdapterNeitherCallsWhileOneTalksNorMonitorsWhileOneCallsTheMaster()
+        {
+            using (IntercomProcess other = new IntercomProcess("secret"))
+            {
+                m_adapter.Logic.Connect(1, ConnectedLogic.Account(other.Port, "secret"));
+                m_adapter.WaitStatus("Online");
+                m_adapter.Intercom.Send("ring 301");
+                m_adapter.WaitStatus("Getcall Child1");
+                m_adapter.Logic.BeginTalk(0);
+                m_adapter.WaitStatus("Connected Child1");
+                m_adapter.Logic.Call(1);
+                m_adapter.Logic.EndTalk(0);
+                m_adapter.WaitStatus("Online");
+
+                m_adapter.Logic.Call(0);
+                m_adapter.WaitStatus("Ringing Parent");
+                m_adapter.Logic.Monitor(1);
+                m_adapter.Intercom.Send("answer");
+                m_adapter.WaitStatus("Connected Parent");
+                m_adapter.Logic.Call(1);
+                System.Threading.Thread.Sleep(1000);
+                Assert.False(other.Printed("PCApp calls"), "call during a talk");
+                Assert.False(other.Printed("PCApp monitors"), "monitoring during a call to the master station");
+            }
+        }
+
         [Fact]
         public void MonitoringEndsByItselfAtItsTimeLimit()
         {

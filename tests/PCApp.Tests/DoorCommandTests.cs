@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using PCApp.Logic;
 using Xunit;
 
@@ -60,6 +63,22 @@ namespace PCApp.Tests
             m_intercom.WaitFor("MESSAGE: c=option p0=off");
             m_intercom.Send("option-off");
             Wait.Until(() => m_option == false, "OptionStatusChanged");
+        }
+
+        /// <summary>Closing while unlock and option are held ends their repeating senders.</summary>
+        [Fact]
+        public void DisposeWhileUnlockAndOptionAreHeldEndsTheirSenders()
+        {
+            m_logic.SetCryptKeyFilePath(0, m_cert);
+            StartMonitoring();
+            m_logic.Unlock(0, true);
+            m_logic.Option(0, true);
+            m_intercom.WaitFor("MESSAGE: c=option p0=on p1=first");
+            object connection = ((Array)typeof(InterphoneLogicImple).GetField("m_ipAdapterConnectionArray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_logic)).GetValue(0);
+            Thread[] senders = new[] { "m_sendUnlockThread", "m_sendOptionThread" }.Select(name =>
+                (Thread)connection.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connection)).ToArray();
+            m_logic.Dispose();
+            Assert.All(senders, sender => Assert.True(sender.Join(3000)));
         }
 
         [Fact]

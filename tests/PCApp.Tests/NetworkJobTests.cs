@@ -69,13 +69,7 @@ namespace PCApp.Tests
             using (UdpClient wan = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), b + 8)))
             using (UdpClient lan = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             using (ConnectedLogic adapter = new ConnectedLogic(nat: NatTravarsalType.FixedPort,
-                subscribe: logic => logic.VideoChanged += (image, type) => { if (image != null) frames++; },
-                setAccount: a =>
-                {
-                    a.fixedInternalIP = "127.0.0.1"; a.fixedInternalSipPort = b; a.fixedInternalAudioPort = b + 2; a.fixedInternalVideoPort = b + 4;
-                    a.fixedExternalIP = "127.0.0.2"; a.fixedExternalSipPort = b + 5; a.fixedExternalAudioPort = b + 6; a.fixedExternalVideoPort = b + 8;
-                    return a;
-                }))
+                subscribe: logic => logic.VideoChanged += (image, type) => { if (image != null) frames++; }, setAccount: FixedPorts(b)))
             {
                 // the router's forward of the WAN video port to the PC video port (the sender's address kept)
                 new Thread(() => { try { IPEndPoint from = null; while (true) { byte[] d = wan.Receive(ref from); lan.Send(d, d.Length, new IPEndPoint(IPAddress.Loopback, b + 4)); } } catch (Exception) { } }) { IsBackground = true }.Start();
@@ -89,7 +83,41 @@ namespace PCApp.Tests
             }
         }
 
-        /// <summary>RegistrationForm's fixed-port rules: even media ports, no port twice, no PC port that a connected fixed-port adapter holds.</summary>
+        private static Func<AccountInfo, AccountInfo> FixedPorts(int b)
+        {
+            return a =>
+            {
+                a.fixedInternalIP = "127.0.0.1"; a.fixedInternalSipPort = b; a.fixedInternalAudioPort = b + 2; a.fixedInternalVideoPort = b + 4;
+                a.fixedExternalIP = "127.0.0.2"; a.fixedExternalSipPort = b + 5; a.fixedExternalAudioPort = b + 6; a.fixedExternalVideoPort = b + 8;
+                return a;
+            };
+        }
+
+        /// <summary>
+        /// With fixed ports and no router, the adapter's audio goes to the WAN port and never arrives: a call
+        /// that ended in that silence leaves the next call its own minute before the silence hangs it up.
+        /// </summary>
+        [Fact]
+        public void ACallAfterOneThatEndedWithoutAudioIsNotHungUpAtOnce()
+        {
+            int b = 23100 + System.Diagnostics.Process.GetCurrentProcess().Id % 200 * 10;
+            using (ConnectedLogic adapter = new ConnectedLogic(nat: NatTravarsalType.FixedPort, setAccount: FixedPorts(b)))
+            {
+                adapter.Logic.Monitor(0);
+                adapter.Intercom.WaitFor("ACK received");
+                Thread.Sleep(1000);
+                adapter.Logic.EndTalk(0);
+                adapter.Intercom.WaitFor("ended");
+                Thread.Sleep((PCApp.Connections.SipStateCheckTimer.TIMER_LIMIT_RTP_STOP + 1) * 1000);
+                adapter.Logic.Monitor(0);
+                adapter.Intercom.WaitFor("ACK received");
+                Thread.Sleep(3000);
+                Assert.False(adapter.Intercom.Printed("ended"));
+                adapter.Logic.EndTalk(0);
+            }
+        }
+
+        /// <summary>RegistrationForm's fixed-port rules: even media ports, no port twice, no PC port that another registered fixed-port adapter holds.</summary>
         [Fact]
         public void RegistrationRefusesOddMediaPortsAndPortsUsedTwice()
         {
@@ -117,6 +145,8 @@ namespace PCApp.Tests
                     Assert.Equal(odd, okWith("voicePCPortTxtBox", "6003"));
                     Assert.Equal(twice, okWith("voicePCPortTxtBox", "6000"));
                     Assert.Equal(twice, okWith("voicePCPortTxtBox", "7002"));   // the other adapter's audio port
+                    target.StatusIconNo = other.StatusIconNo = ConnectionStatus.Offline;   // both registered, both offline
+                    Assert.Equal(twice, okWith("voicePCPortTxtBox", "7002"));
                 }
             }
             finally

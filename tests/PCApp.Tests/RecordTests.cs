@@ -124,6 +124,38 @@ namespace PCApp.Tests
             Assert.Single(Recordings());
         }
 
+        /// <summary>Rec, then at once Stop or a switch to another adapter: each waits for the starting thread and the recording ends.</summary>
+        [Fact]
+        public void StopOrAnotherAdapterRightAfterRecWaitsForTheStartAndEndsTheRecording()
+        {
+            Start(RecordFormat.Movie, false);
+            m_logic.Monitor(0);
+            m_intercom.WaitFor("ACK received");
+            for (int i = 0; i < 3; i++)   // the starting thread may win the race, so a few times
+            {
+                Returns(() => { m_logic.RecordMovieStart(); m_logic.RecordMovieStop(); });
+                WaitStopResult();
+                lock (m_results) m_results.Clear();
+                m_logic.RecordMovieStart();
+                WaitResult("Manual Start Success");
+                Returns(() => { m_logic.RecordMovieStart(); m_logic.Select(1); });
+                WaitStopResult();
+                m_logic.Select(0);
+            }
+        }
+
+        private void WaitStopResult()
+        {
+            Wait.Until(() => { lock (m_results) return m_results.RemoveAll(r => r.StartsWith("Manual Stop")) > 0; }, "a stop result in " + string.Join(", ", m_results));
+        }
+
+        private static void Returns(Action action)
+        {
+            System.Threading.Thread thread = new System.Threading.Thread(() => action()) { IsBackground = true };
+            thread.Start();
+            Assert.True(thread.Join(10000), "hangs");
+        }
+
         public void Dispose()
         {
             if (m_adapter != null) m_adapter.Dispose();

@@ -922,6 +922,17 @@ namespace PCApp.Connections
         {
             if (m_sipConnection != null)
             {
+                // 解錠・オプションの定期送信スレッドを止めてから切断する
+                m_sendingUnlock = false;
+                m_sendingOption = false;
+                if (m_sendUnlockThread != null)
+                {
+                    m_sendUnlockThread.Join();
+                }
+                if (m_sendOptionThread != null)
+                {
+                    m_sendOptionThread.Join();
+                }
                 try
                 {
                     m_sipConnection.Uninitialize();

@@ -300,6 +300,10 @@ namespace PCApp.Connections
 
                     oldRtpCount = m_audioMgr.RecvRtpPacketCount;
                 }
+                else
+                {
+                    isRTPChecked = false;
+                }
 
                 Thread.Sleep(50);
 

@@ -209,9 +209,15 @@ namespace PCApp.Forms
             XmlSerializer xs = new XmlSerializer(typeof(List<ErrMessageData>));
 
             //逆シリアル化して読み込む
-            object obj =
-                xs.Deserialize(fs);
-            fs.Close();
+            object obj;
+            try
+            {
+                obj = xs.Deserialize(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             // The list is assigned only after a complete read. A missing file (which throws in the
             // FileStream constructor) or malformed XML (which throws in Deserialize) leaves the

@@ -911,6 +911,7 @@ namespace PCApp.Forms
 					System.Drawing.Font myfont = System.Windows.Forms.Control.DefaultFont;
 					Graphics g = this.CreateGraphics();
 					int horizontalDpi = (int)g.DpiX;
+					g.Dispose();
 
 					// A DPI above 96 or a default font taller than 12 pixels selects the smaller
 					// pair of sizes, 8 and 12 point, instead of 11 and 15 point.

@@ -1158,8 +1158,8 @@ namespace PCApp.Forms
             }
             else
             {
-                if (m_interphoneLogic.CanRecordMovieStart == false ||
-                    m_interphoneLogic.CanRecordMovieStop == false)
+                if ((rec_sw == true && m_interphoneLogic.CanRecordMovieStop == false) ||
+                    (rec_sw == false && m_interphoneLogic.CanRecordMovieStart == false))
                 {
                     return;
                 }

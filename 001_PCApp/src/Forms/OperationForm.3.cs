@@ -652,7 +652,10 @@ namespace PCApp.Forms
         	// Regionを変更する。
         	Size cornerRect = new Size(26, 20);
             GraphicsPath path1 = CreateRoundedRectangleForm(max.Width, max.Height, cornerRect);
+            Region oldRegion = this.Region;
             this.Region = new Region(path1);
+            path1.Dispose();
+            if (oldRegion != null) oldRegion.Dispose();
             this.Invalidate();
 
             picMaxA.Hide();
@@ -747,7 +750,10 @@ namespace PCApp.Forms
         {	
             Size cornerRect =new Size(26, 20);
             GraphicsPath path2 = CreateRoundedRectangleForm(min.Width, min.Height, cornerRect);
+            Region oldRegion = this.Region;
             this.Region = new Region(path2);
+            path2.Dispose();
+            if (oldRegion != null) oldRegion.Dispose();
             this.Invalidate();
 
             picMaxA.Show();

@@ -128,6 +128,7 @@ namespace PCApp.Forms
                     }
                     iplist.monitorFlag = false;
                     iplist.BlinkingEnd();
+                    iplist.SetStatusIcon(conectstat);   // この項目の通話中の状態を残さずに、他の通話を調べる
                     ConnectionStatus[] c = new ConnectionStatus[] {
                     ConnectionStatus.Connected
                     };
@@ -427,6 +428,7 @@ namespace PCApp.Forms
         {
             Font fnt = new Font("MS UI Gothic", 9);
             String msg = showMsg;
+            fnt.Dispose();
         }
 
         private void timerHddMonitor_Tick(object sender, EventArgs e) {

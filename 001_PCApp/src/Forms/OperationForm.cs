@@ -736,6 +736,10 @@ namespace PCApp.Forms
                 return;
             }
             IpAdapterListItem target = getAdapterList(connectionId);
+            if (target == null)
+            {
+                return;
+            }
             if (target.peerType == PeerType.Parent)
             { 
                 if (target.StatusIconNo == ConnectionStatus.Getcall)

@@ -524,8 +524,8 @@ namespace PCApp.Forms
 		/// <summary>
 		/// Column indexes 1 and 2 equal the AdapterName and RecordDateTime enum values, so the cast
 		/// picks the matching comparison; other columns only redraw the list and select its top
-		/// row. m_sortColumn is not changed here, so the next search sorts by the stored column
-		/// with the toggled order.
+		/// row. The column is kept in m_sortColumn, so the next search sorts by it with the
+		/// toggled order.
 		/// </summary>
 		private void playListView_ColumnClick(object sender, ColumnClickEventArgs e)
 		{
@@ -546,7 +546,8 @@ namespace PCApp.Forms
 					m_sortOrder = SortOrder.Ascending;
 				}
 
-				Sort(m_playList, (ColumnName)e.Column, m_sortOrder);
+				m_sortColumn = (ColumnName)e.Column;
+				Sort(m_playList, m_sortColumn, m_sortOrder);
 				// Handed to the manager again after reordering, so its positions match the new row
 				// order.
 				m_playingManager.PlayList = m_playList;

@@ -495,7 +495,7 @@ namespace PCApp.Forms
                 // 見ている場合はFlaseへ
                 if (ipitem.StatusIconNo != ConnectionStatus.Unknown &&
                     ipitem.StatusIconNo != ConnectionStatus.Disconnected &&
-                    ipitem.StatusIconNo != targetIpAdapterListItem.StatusIconNo &&
+                    ipitem != targetIpAdapterListItem &&
                     ipitem.upnpConnectType == NatTravarsalType.FixedPort)
                 {
                     // 各ポートに対し，重複をチェック（ポートは異なるように入力されていることが前提）

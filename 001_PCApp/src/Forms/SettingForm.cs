@@ -333,7 +333,7 @@ namespace PCApp.Forms
         private void SettingForm_Load(object sender, EventArgs e)
         {
             // One IntPtr receives the microphone and then the speaker level. Any failure sets
-            // b_error, and a single message covers both.
+            // b_error and leaves that slider at its saved value, and a single message covers both.
             IntPtr vol = new IntPtr();
             bool b_error = false;
             //Mike音量の取得
@@ -356,18 +356,24 @@ namespace PCApp.Forms
                 {
                     b_error = true;
                 }
-                maikeTrackBar.Value = vol.ToInt32();
+                else
+                {
+                    maikeTrackBar.Value = vol.ToInt32();
+                }
             }
             //Speaker音量の取得
             if (!GetSpeakersVolume(ref vol))
             {
                 b_error = true;
             }
+            else
+            {
+                speakerTrackBar.Value = vol.ToInt32();
+            }
             if (b_error)
             {
                 ErrMsg.ShowErrMessage(this.Owner, ErrorCode.SoundInitError);//音量取得に失敗したので、デフォルト値表示
             }
-            speakerTrackBar.Value = vol.ToInt32();
 
         }
         //Vista判定

@@ -104,7 +104,7 @@ namespace PCApp.Forms
 
         private int PercentToDecibel(double dPercentage)
         {
-            double dDecibel = 2000 * Math.Log(dPercentage / 100);
+            double dDecibel = 2000 * Math.Log10(dPercentage / 100);
             int d = (int)dDecibel;
             if (d < -10000)
             {
@@ -197,7 +197,6 @@ namespace PCApp.Forms
             if (m_CallTone1Buffer != null)
             {
                 m_CallTone1Buffer.SetCurrentPosition(0);
-                m_AlarmBuffer.SetCurrentPosition(0);
 
                 if (timerCallTone1 != null)
                 {

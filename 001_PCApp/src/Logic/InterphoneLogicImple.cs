@@ -47,6 +47,8 @@ namespace PCApp.Logic
 		private ThreadWrapper			m_beginMovieRecordThread = new ThreadWrapper();
 		private ThreadWrapper			m_endMovieRecordThread = new ThreadWrapper();
 
+		// Select の排他用（録画スレッドが取る this とは別にし、録画開始スレッドの終了待ちで止まらないように）
+		private object					m_selectLock = new object();
 		private int						m_connectionId_active_crnt = INVALID_ID;
 		private int						m_connectionId_active_prev = INVALID_ID;
 
@@ -547,12 +549,12 @@ namespace PCApp.Logic
 				{
 					if (i != connectionId)
 					{
-						if (PeerType.Child1 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType ||
-							PeerType.Child2 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
+						if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
+							PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipSessionDirection &&
-								false == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipInfoTalkStatusReceived)
+							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+								false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 							{
 								return;
 							}
@@ -563,14 +565,14 @@ namespace PCApp.Logic
 				{
 					if (i != connectionId)
 					{
-						if (PeerType.Child1 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType ||
-							PeerType.Child2 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
+						if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
+							PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if ((SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.INCOMING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipSessionDirection) ||
-								(SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipSessionDirection &&
-								true == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipInfoTalkStatusReceived))
+							if ((SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.INCOMING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection) ||
+								(SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+								true == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived))
 							{
 								return;
 							}
@@ -581,9 +583,9 @@ namespace PCApp.Logic
 				{
 					if (i != connectionId)
 					{
-						if (PeerType.Parent == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
+						if (PeerType.Parent == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
 							{
 								return;
 							}
@@ -745,10 +747,10 @@ namespace PCApp.Logic
 				{
 					if (i != connectionId)
 					{
-						if (PeerType.Parent == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
+						if (PeerType.Parent == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.MONITORING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus ||
-								SipConnectionStatus.MONITORING_WAITING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+							if (SipConnectionStatus.MONITORING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus ||
+								SipConnectionStatus.MONITORING_WAITING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
 							{
 								return;
 							}
@@ -814,7 +816,7 @@ namespace PCApp.Logic
 
 		public void Select(int connectionId)
 		{
-			lock (this)
+			lock (m_selectLock)
 			{
 				try
 				{
@@ -2508,6 +2510,11 @@ namespace PCApp.Logic
 								}
 							}
 						}
+					}
+					// 渡した先はそれぞれ複製を持つので、復号した画像はここで解放する
+					if (image != null)
+					{
+						image.Dispose();
 					}
 				}
 				catch (ArgumentException argEx)

@@ -128,9 +128,10 @@ namespace PCApp.Media
                 byte[] data_buff = new byte[ (int)dataSize ];
                 Marshal.Copy( data , data_buff , 0 , data_buff.Length );
                 
-                if ( null != this.m_sendAudioDataEventHandler )
+                AudioManager.AudioDataEventHandler handler = this.m_sendAudioDataEventHandler;
+                if ( null != handler )
                 {
-                    this.m_sendAudioDataEventHandler( data_buff );
+                    handler( data_buff );
                 }
             }
         }
@@ -150,9 +151,10 @@ namespace PCApp.Media
                 byte[] data_buff = new byte[ (int)dataSize ];
                 Marshal.Copy( data , data_buff , 0 , data_buff.Length );
                 
-                if ( null != this.m_recvAudioDataEventHandler )
+                AudioManager.AudioDataEventHandler handler = this.m_recvAudioDataEventHandler;
+                if ( null != handler )
                 {
-                    this.m_recvAudioDataEventHandler( data_buff );
+                    handler( data_buff );
                 }
             }
         }

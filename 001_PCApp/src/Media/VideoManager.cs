@@ -351,6 +351,8 @@ namespace PCApp.Media
             ushort stPort = 0;
             uint stAddr = 0;
             InetAddr srcAddr = null;
+            /// 購読解除が別スレッドで起きても、確認した映像データイベントを呼び出す
+            VideoDataEventHandler handler = m_outputVideoDataEventHandler;
             switch (result)
             {
                 /// 成功
@@ -372,19 +374,19 @@ namespace PCApp.Media
                     srcAddr = new InetAddr(stAddr, stPort);
 
                     /// 映像データイベントが存在する場合
-                    if (m_outputVideoDataEventHandler != null)
+                    if (handler != null)
                     {
                         /// 映像データイベントを呼び出す
-                        m_outputVideoDataEventHandler(stData, VideoDataEventResult.Success, srcAddr);
+                        handler(stData, VideoDataEventResult.Success, srcAddr);
                     }
                     break;
                 /// 受信せず失敗
                 case IpVideoDataCallBackResult.IpVideoDataCallBackResult_Failure_NonReceiving:
                     /// 映像データイベントが存在する場合
-                    if (m_outputVideoDataEventHandler != null)
+                    if (handler != null)
                     {
                         /// 映像データイベントを呼び出す
-                        m_outputVideoDataEventHandler(stData, VideoDataEventResult.Failure_NonReceiving, stArgs);
+                        handler(stData, VideoDataEventResult.Failure_NonReceiving, stArgs);
                     }
                     break;
                 /// データ消失失敗
@@ -401,10 +403,10 @@ namespace PCApp.Media
                     srcAddr = new InetAddr(stAddr, stPort);
 
                     /// 映像データイベントが存在する場合
-                    if (m_outputVideoDataEventHandler != null)
+                    if (handler != null)
                     {
                         /// 映像データイベントを呼び出す
-                        m_outputVideoDataEventHandler(stData, VideoDataEventResult.Failure_DataLoss, srcAddr);
+                        handler(stData, VideoDataEventResult.Failure_DataLoss, srcAddr);
                     }
                     break;
                 default:

@@ -49,7 +49,7 @@ namespace PCApp.Util
             Socket udp = null;
             try {
                 udp = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                udp.Bind(new IPEndPoint(IPAddress.Any, portNumber));
+                udp.Bind(new IPEndPoint(IPAddress.Parse(bindIp), portNumber));
                 udp.Close();
                 isFree = true;
             } catch (SocketException) {

@@ -46,19 +46,20 @@ namespace PCApp.Util
 
         public Result WaitStop()
         {
+            Thread thread;
             lock (this)
             {
-                if (m_thread != null)
-                {
-                    m_thread.Join();
-                    m_thread = null;
-                    m_handler = null;
-                    return Result.Success;
-                }
-                else
-                {
-                    return Result.Failure;
-                }
+                thread = m_thread;
+            }
+            // スレッドはロックを取って動くので、終了はロックの外で待つ（終了時にスレッドが自ら片付ける）
+            if (thread != null)
+            {
+                thread.Join();
+                return Result.Success;
+            }
+            else
+            {
+                return Result.Failure;
             }
         }
 

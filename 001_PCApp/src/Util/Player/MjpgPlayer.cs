@@ -359,9 +359,10 @@ namespace PCApp.Util.Player
             /// 停止中にする
             m_playing = false;
             /// スレッド停止待ち
-            if (m_thread != null)
+            Thread thread = m_thread;
+            if (thread != null)
             {
-                m_thread.Join();
+                thread.Join();
                 m_thread = null;
             }
             /// 映像表示イベントが存在する場合
