@@ -209,7 +209,7 @@ namespace PCApp.Connections
             }
             catch (SipConnectionException x)
             {
-                if (21030 != x.ErrorCode)
+                if ((int)SipErrorCode.Status != x.ErrorCode)
                 {
                     throw x;
                 }
@@ -267,8 +267,7 @@ namespace PCApp.Connections
 
                     m_sipStateCheckTimer.ResetRingingTimer();
 
-                    const int ATTEMPT_COUNT = 1;
-                    m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                    m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                             contentType, null, content, content.Length, 2);
                     return;
                 }
@@ -344,8 +343,7 @@ namespace PCApp.Connections
                     m_sipStateCheckTimer.ResetMonitorTimer();
                 }
 
-                const int ATTEMPT_COUNT = 2;
-                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, peerType, accountInfo.sipTargetServiceDomain,
+                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_INFO, peerType, accountInfo.sipTargetServiceDomain,
                         contentType, null, content, content.Length, 1);
                 return;
             }
@@ -503,8 +501,7 @@ namespace PCApp.Connections
                                 string contentType = "text/plain";
                                 string content = "c=talk\r\n";
 
-                                const int ATTEMPT_COUNT = 2;
-                                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, connectionInfo.peerType, m_sipConnection.GetAccountInfo().sipTargetServiceDomain,
+                                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_INFO, connectionInfo.peerType, m_sipConnection.GetAccountInfo().sipTargetServiceDomain,
                                         contentType, null, content, content.Length, 1);
                             }
                             break;
@@ -645,8 +642,7 @@ namespace PCApp.Connections
                 string contentType = "application/pkcs7-mime; smime-type=enveloped-data";
                 string contentTransferEncoding = "8bit";
 
-                const int ATTEMPT_COUNT = 1;
-                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                         contentType, contentTransferEncoding, encrptedContent, encrptedContent.Length, 2);
             }
 
@@ -771,8 +767,7 @@ namespace PCApp.Connections
                 string contentType = "application/pkcs7-mime; smime-type=enveloped-data";
                 string contentTransferEncoding = "8bit";
 
-                const int ATTEMPT_COUNT = 1;
-                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                         contentType, contentTransferEncoding, encrptedContent, encrptedContent.Length, 2);
             }
 
@@ -796,8 +791,7 @@ namespace PCApp.Connections
                     string content = "c=zoom-wide p0=on\r\n";
                     string contentType = "text/plain";
 
-                    const int ATTEMPT_COUNT = 1;
-                    m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                    m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                             contentType, null, content, content.Length, 2);
                 }
             }
@@ -818,8 +812,7 @@ namespace PCApp.Connections
                     string content = "c=revice p0=on\r\n";
                     string contentType = "text/plain";
 
-                    const int ATTEMPT_COUNT = 1;
-                    m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                    m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                             contentType, null, content, content.Length, 2);
                 }
             }
@@ -837,41 +830,40 @@ namespace PCApp.Connections
                 {
                     SipAccountInfo accountInfo = m_sipConnection.GetAccountInfo();
 
-                    string tmp = "";
+                    string direction = "";
                     switch (panTiltDirectionType)
                     {
                         case PanTiltDirectionType.Up:
-                            tmp = "up";
+                            direction = "up";
                             break;
                         case PanTiltDirectionType.Down:
-                            tmp = "down";
+                            direction = "down";
                             break;
                         case PanTiltDirectionType.Left:
-                            tmp = "left";
+                            direction = "left";
                             break;
                         case PanTiltDirectionType.Right:
-                            tmp = "right";
+                            direction = "right";
                             break;
                         case PanTiltDirectionType.LeftUp:
-                            tmp = "left-up";
+                            direction = "left-up";
                             break;
                         case PanTiltDirectionType.LeftDown:
-                            tmp = "left-down";
+                            direction = "left-down";
                             break;
                         case PanTiltDirectionType.RightUp:
-                            tmp = "right-up";
+                            direction = "right-up";
                             break;
                         case PanTiltDirectionType.RightDown:
-                            tmp = "right-down";
+                            direction = "right-down";
                             break;
                     }
 
-                    string content = "c=pan-tilt-on p0=" + tmp + "\r\n";
+                    string content = "c=pan-tilt-on p0=" + direction + "\r\n";
                     string contentType = "text/plain";
 
 
-                    const int ATTEMPT_COUNT = 1;
-                    m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                    m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                             contentType, null, content, content.Length, 2);
                 }
             }
@@ -897,8 +889,7 @@ namespace PCApp.Connections
                     content = "c=press-talk p0=off\r\n";
                 }
 
-                const int ATTEMPT_COUNT = 1;
-                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                         contentType, null, content, content.Length, 2);
             }
         }
@@ -912,8 +903,7 @@ namespace PCApp.Connections
                 string contentType = "text/plain";
                 string content = "c=stop-alarm\r\n";
 
-                const int ATTEMPT_COUNT = 1;
-                m_sender.SendByThread(m_sipConnection, ATTEMPT_COUNT, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                         contentType, null, content, content.Length, 2);
             }
         }
@@ -967,7 +957,7 @@ namespace PCApp.Connections
                         contentType = "text/plain";
                         content = "c=req p0=alarm p1=name p2=door2-set p3=door2-video p4=mac p5=alarm-autostop\r\n";
 
-                        m_sender.SendByThread(m_sipConnection, 1, PeerType.Parent, accountInfo.sipTargetServiceDomain,
+                        m_sender.SendByThread(m_sipConnection, MesgInfoSender.METHOD_MESG, PeerType.Parent, accountInfo.sipTargetServiceDomain,
                             contentType, null, content, content.Length, 2);
                     }
                     break;

@@ -742,9 +742,9 @@ namespace PCApp.Forms
 		{
 			// Drops the ID by 64 only when it is above 64; for example 70 becomes 6, while 64 and
 			// anything lower stay unchanged.
-			if ((int)sensorMsgId > 64){
+			if (sensorMsgId > SensorMessageId.Priority){
 				// Set message ID
-				sensorMsgId = (SensorMessageId)((int)sensorMsgId - 64);
+				sensorMsgId = (SensorMessageId)((int)sensorMsgId - (int)SensorMessageId.Priority);
 			}
 		}
 

@@ -441,7 +441,7 @@ namespace PCApp.Forms
         private void picCloseA_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             bmpCloseA.MakeTransparent(traColor);
-            e.Graphics.DrawImage((Image)bmpCloseA, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
+            e.Graphics.DrawImage(bmpCloseA, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
         }
         #endregion
 
@@ -489,7 +489,7 @@ namespace PCApp.Forms
         private void picReduce_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             bmpReduce.MakeTransparent(traColor);
-            e.Graphics.DrawImage((Image)bmpReduce, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
+            e.Graphics.DrawImage(bmpReduce, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
         }
         #endregion
 
@@ -513,7 +513,7 @@ namespace PCApp.Forms
         private void picCloseB_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             bmpCloseB.MakeTransparent(traColor);
-            e.Graphics.DrawImage((Image)bmpCloseB, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
+            e.Graphics.DrawImage(bmpCloseB, 0, 0, ((System.Windows.Forms.PictureBox)sender).Size.Width, ((System.Windows.Forms.PictureBox)sender).Size.Height);
         }
         #endregion
 
@@ -825,28 +825,28 @@ namespace PCApp.Forms
 				pantiltStateSince = pantiltState;
 					switch(pantiltState)
 					{
-						case 1: // 下
+						case (int)PanTiltDirectionType.Down: // 下
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_D;
 							break;
-						case 0: // 上
+						case (int)PanTiltDirectionType.Up: // 上
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_U;
 							break;
-						case 3: // 右
+						case (int)PanTiltDirectionType.Right: // 右
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_R;
 							break;
-						case 2: // 左
+						case (int)PanTiltDirectionType.Left: // 左
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_L;
 							break;
-						case 5: // 左下
+						case (int)PanTiltDirectionType.LeftDown: // 左下
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_LD;
 							break;
-						case 4: // 左上
+						case (int)PanTiltDirectionType.LeftUp: // 左上
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_LU;
 							break;
-						case 7: // 右下
+						case (int)PanTiltDirectionType.RightDown: // 右下
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_RD;
 							break;
-						case 6: // 右上
+						case (int)PanTiltDirectionType.RightUp: // 右上
 							bmpPantilt = PCApp.Properties.Resources._11_PAN_TILT_RU;
 							break;
 						default:

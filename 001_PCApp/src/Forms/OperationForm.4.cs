@@ -303,7 +303,7 @@ namespace PCApp.Forms
 			{
 				return;
 			}
-			if((int)(s_currentSelectIpAdapterListItem.StatusIconNo) == 0)
+			if(s_currentSelectIpAdapterListItem.StatusIconNo == ConnectionStatus.Idle)
 			{
 				return;
 			}
@@ -345,9 +345,9 @@ namespace PCApp.Forms
 				{
 					if (ex.ErrorCode == 486)
 					{
-						IpAdapterListItem tmp = getAdapterList(ConnectionId());
+						IpAdapterListItem target = getAdapterList(ConnectionId());
 						soundmanager.StartError();
-						ShowMsg = string.Format(labelT10.Text, tmp.GetAdapterName());
+						ShowMsg = string.Format(labelT10.Text, target.GetAdapterName());
 					}
 				}
 			}
@@ -459,7 +459,7 @@ namespace PCApp.Forms
 				return;
 			}
 
-			IpAdapterListItem endItem = adpterList[(int)(adpterList.Count - 1)];
+			IpAdapterListItem endItem = adpterList[adpterList.Count - 1];
 			if (s_currentSelectIpAdapterListItem.Equals(endItem))
 			{
 				return;
@@ -519,7 +519,7 @@ namespace PCApp.Forms
 			{
 				return;
 			}
-			if ((int)selectItem.StatusIconNo == 0)
+			if (selectItem.StatusIconNo == ConnectionStatus.Idle)
 			{
 				return;
 			}

@@ -93,7 +93,7 @@ namespace PCApp.Forms
                     callCntListRemove(connectionid);
                     picSensor.Invalidate();
                     iplist.Invalidate();
-                    if ((int)key_mousebutton != 0)
+                    if (key_mousebutton != MouseButtons.None)
                     {
                         if (s_currentSelectIpAdapterListItem != null)
                         {
@@ -759,7 +759,7 @@ namespace PCApp.Forms
 
         private void ShowConnectionMessage() {
             if (s_currentSelectIpAdapterListItem != null) {
-                if ((int)s_currentSelectIpAdapterListItem.sensorMsgId > 64) {
+                if (s_currentSelectIpAdapterListItem.sensorMsgId > SensorMessageId.Priority) {
                     ShowSensorMessage();
                 } else {
                     switch (s_currentSelectIpAdapterListItem.msgId) {
@@ -788,7 +788,7 @@ namespace PCApp.Forms
                             ShowMsg = string.Format(labelT10.Text, s_currentSelectIpAdapterListItem.GetAdapterName());
                             break;
                         default:
-                            if (s_currentSelectIpAdapterListItem.sensorMsgId == 0) {
+                            if (s_currentSelectIpAdapterListItem.sensorMsgId == SensorMessageId.None) {
                                 ShowMsg = s_currentSelectIpAdapterListItem.GetAdapterName();
                             }
                             break;
@@ -849,7 +849,7 @@ namespace PCApp.Forms
                         ShowConnectionMessage();
                         return;
                 }
-                if ((int)sensorMsgtmp < 64)
+                if (sensorMsgtmp < SensorMessageId.Priority)
                 {
                     ShowConnectionMessage();
                 }

@@ -17,7 +17,7 @@ namespace PCApp.Forms
     public partial class OperationForm : Form
     {
         #region Delegate function.
-        private delegate void SetVideoImageCallback(Image iamge);
+        private delegate void SetVideoImageCallback(Image image);
         private delegate void UpdateTaskBarIconCallBack(TaskBarBgColor color);
         #endregion
     } // class OperationForm

@@ -353,7 +353,6 @@ namespace PCApp.Forms
 
         private Bitmap bmpTransparent(Bitmap bmpdata)
         {
-            Color traColor = this.traColor;
             bmpdata.MakeTransparent(traColor);
             return bmpdata;
         }
@@ -781,8 +780,7 @@ namespace PCApp.Forms
             else
             {
                 this.callCntList.Add(connectionId);
-                int c = this.callCntList.Count - 1;
-                getAdapterList(connectionId).callCount = c;
+                getAdapterList(connectionId).callCount = this.callCntList.Count - 1;
             }
         }
 

@@ -534,7 +534,7 @@ namespace PCApp.Forms
 
 			// カラム名と数値の対応付け
 			// (ダイアログコントロール参照)
-			if (1 == e.Column || 2 == e.Column)
+			if ((int)ColumnName.AdapterName == e.Column || (int)ColumnName.RecordDateTime == e.Column)
 			{
 				// ソート順
 				if (SortOrder.Ascending == m_sortOrder)

@@ -344,9 +344,7 @@ namespace PCApp.Forms
                     EndpointVolume ep = new EndpointVolume();
                     // Scales the master volume back to slider units, so 0.42 becomes 42; the cast
                     // truncates, so 0.429 also gives 42.
-                    int vv = (int)(100f*ep.MasterVolume);
-
-                    maikeTrackBar.Value = vv;
+                    maikeTrackBar.Value = (int)(100f*ep.MasterVolume);
                 }
                 catch { b_error = true; }
             }

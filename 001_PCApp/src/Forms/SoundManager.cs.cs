@@ -364,31 +364,31 @@ namespace PCApp.Forms
         }
         public static List<DeviceInformation> GetMicDevList()
         {
-            List<DeviceInformation> retActManCam = new List<DeviceInformation>();
+            List<DeviceInformation> devList = new List<DeviceInformation>();
 
             CaptureDevicesCollection collection = new CaptureDevicesCollection();
             foreach (DeviceInformation Devices in collection)
             {
                 if (Devices.DriverGuid != Guid.Empty)
                 {
-                    retActManCam.Add(Devices);
+                    devList.Add(Devices);
                 }
             }
-            return retActManCam;
+            return devList;
         }
         public static List<DeviceInformation> GetSpkDevList()
         {
-            List<DeviceInformation> retActManCam = new List<DeviceInformation>();
+            List<DeviceInformation> devList = new List<DeviceInformation>();
 
             DevicesCollection collection = new DevicesCollection();
             foreach (DeviceInformation Devices in collection)
             {
                 if (Devices.DriverGuid != Guid.Empty)
                 {
-                    retActManCam.Add(Devices);
+                    devList.Add(Devices);
                 }
             }
-            return retActManCam;
+            return devList;
         }
     }
 }

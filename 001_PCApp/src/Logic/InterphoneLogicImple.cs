@@ -832,7 +832,7 @@ namespace PCApp.Logic
 						case SipConnectionStatus.CONNECTED:
 						case SipConnectionStatus.CALL_IDLE:
 						{
-							connectionId = -1;
+							connectionId = INVALID_ID;
 							break;
 						}
 					}
@@ -2544,7 +2544,7 @@ namespace PCApp.Logic
 						}
 						catch (Exception ex)
 						{
-							if (!(ex is SipConnectionException) || 21030 != ((SipConnectionException)ex).ErrorCode)
+							if (!(ex is SipConnectionException) || (int)SipErrorCode.Status != ((SipConnectionException)ex).ErrorCode)
 							{
 								throw ex;
 							}
@@ -2574,7 +2574,7 @@ namespace PCApp.Logic
 						}
 						catch (Exception ex)
 						{
-							if (!(ex is SipConnectionException) || 21030 != ((SipConnectionException)ex).ErrorCode)
+							if (!(ex is SipConnectionException) || (int)SipErrorCode.Status != ((SipConnectionException)ex).ErrorCode)
 							{
 								throw ex;
 							}

@@ -73,9 +73,7 @@ namespace PCApp.Util
         /// ---------------------------------------------------------------------------------------
         public static List<string> GetNetworkAdapterNameList() {
             List<string> adapterNameList = new List<string>();
-            string whereQuery = "";
-
-            whereQuery = "SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled=TRUE";
+            string whereQuery = "SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled=TRUE";
 
             ManagementObjectSearcher ms = new ManagementObjectSearcher(whereQuery);
             ManagementObjectCollection col = ms.Get();

@@ -24,7 +24,7 @@ namespace PCApp.Util.Recorder
             this.m_recordDirectoryInfo = Directory.CreateDirectory(destPath + recordName + Constant.BACKSLASH);
 
             // 録画コンフィグファイル
-            this.m_recordConfigFileName = "RC" + RecordCommons.FileType.CONFIG;
+            this.m_recordConfigFileName = RecordCommons.Prefix.RECORD_CONFIG + RecordCommons.FileType.CONFIG;
             this.m_outputVideoFileName = RecordCommons.Prefix.VIDEO_OUTPUT + Constant.HYPHEN + recordName + RecordCommons.FileType.VIDEO;
 
             this.m_recordConfigFileWriter = new StreamWriter(this.m_recordDirectoryInfo.FullName + this.m_recordConfigFileName);
@@ -135,7 +135,7 @@ namespace PCApp.Util.Recorder
 
             try
             {
-                string fileNamePath = this.m_recordDirectoryInfo.FullName + "RS" + RecordCommons.FileType.CONFIG;
+                string fileNamePath = this.m_recordDirectoryInfo.FullName + RecordCommons.Prefix.RECORD_DATASIZE + RecordCommons.FileType.CONFIG;
                 sw = new StreamWriter(fileNamePath);
                 sw.WriteLine(fileSize.ToString("D20"));
 
