@@ -8,5 +8,5 @@ reg=${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/valbeto/valb
 mkdir -p "$rec" "$reg"
 printf '<values>\n  <value name="RecDirPath" type="string">%s/</value>\n</values>\n' "$rec" > "$reg/values.xml"
 export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all LANG=${LANG:-en_US.UTF-8}
-cd "$here/001_PCApp/bin/Debug/net48"
+cd "$here/PCApp/bin/Debug/net48"
 exec mono PCApp.exe "$@"
