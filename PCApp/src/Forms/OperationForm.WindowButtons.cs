@@ -30,7 +30,7 @@ namespace PCApp.Forms
             IpAdapterListItem tItem = (IpAdapterListItem)contextMenuStrip1.SourceControl;
                         
             if(s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Disconnected &&
-               s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.None &&
+               s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Idle &&
                s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Offline)
             {
             	ErrMsg.ShowErrMessage(this,ErrorCode.adaptorDeleteErr);
@@ -47,7 +47,7 @@ namespace PCApp.Forms
             }
 
             if(s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Disconnected &&
-               s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.None &&
+               s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Idle &&
                s_currentSelectIpAdapterListItem.StatusIconNo != ConnectionStatus.Offline)
 		    {
 		    	ErrMsg.ShowErrMessage(this,ErrorCode.adaptorDeleteErr);

@@ -755,11 +755,11 @@ namespace PCApp.Forms
         private void InterphoneLogic_SusCallReceived(int connectionId, PeerType unitType, SusCallStatus susCallStatus)
         {
             IpAdapterListItem target = getAdapterList(connectionId);
-            if (target == null || (ConnectionStatus.Getcall != target.StatusIconNo && ConnectionStatus.Connected != target.StatusIconNo && susCallStatus != SusCallStatus.CALL_START))
+            if (target == null || (ConnectionStatus.Getcall != target.StatusIconNo && ConnectionStatus.Connected != target.StatusIconNo && susCallStatus != SusCallStatus.Begin))
             {
                 return;
             }
-            if (susCallStatus == SusCallStatus.CALL_START)
+            if (susCallStatus == SusCallStatus.Begin)
             {
                 target.BlinkingBeginn();
                 callCntListAdd(connectionId);

@@ -394,7 +394,7 @@ namespace PCApp.Forms
 
             //通信中の場合だけエラーを返す
             if (targetIpAdapterListItem.StatusIconNo != ConnectionStatus.Disconnected &&
-                targetIpAdapterListItem.StatusIconNo != ConnectionStatus.Unknown &&
+                targetIpAdapterListItem.StatusIconNo != ConnectionStatus.Idle &&
                 targetIpAdapterListItem.StatusIconNo != ConnectionStatus.Offline
                 )
             {
@@ -493,7 +493,7 @@ namespace PCApp.Forms
                 //若干条件の内容に無駄はあるが，将来的な朴れるを考えて残す
                 // 登録済み（オフライン含む）のアダプタ＆登録ボタンを自らが
                 // 見ている場合はFlaseへ
-                if (ipitem.StatusIconNo != ConnectionStatus.Unknown &&
+                if (ipitem.StatusIconNo != ConnectionStatus.Idle &&
                     ipitem.StatusIconNo != ConnectionStatus.Disconnected &&
                     ipitem != targetIpAdapterListItem &&
                     ipitem.upnpConnectType == NatTravarsalType.FixedPort)

@@ -37,7 +37,6 @@ namespace PCApp.Logic
         /// <summary>
         /// 切断中
         /// </summary>
-        Disconnected = 204,
-        None = 0, Unknown = 0
+        Disconnected = 204
     }
 }

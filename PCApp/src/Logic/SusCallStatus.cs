@@ -3,7 +3,6 @@ namespace PCApp.Logic
     public enum SusCallStatus
     {
         Begin,
-        End,
-        CALL_START = Begin
+        End
     }
 }
