@@ -1,8 +1,9 @@
 namespace libupnp_clr {
     using System;
+    using System.Runtime.InteropServices;
     
     
-    public class UPnPc : System.IDisposable {
+    public class UPnPc : IDisposable {
         unsafe private UPnPClient* m_upnp;
 
         unsafe public UPnPc() {
@@ -21,7 +22,7 @@ namespace libupnp_clr {
 
         unsafe private void ReleaseClient() {
             UPnPClient* client = m_upnp;
-            if ((client != null)) {
+            if (client != null) {
                 Module1.DestructUPnPClient(client);
                 Module1.delete(client);
             }
@@ -29,7 +30,7 @@ namespace libupnp_clr {
 
         unsafe private void FinalizeClient() {
             UPnPClient* client = m_upnp;
-            if ((client != null)) {
+            if (client != null) {
                 Module1.DestructUPnPClient(client);
                 Module1.delete(client);
             }
@@ -40,8 +41,8 @@ namespace libupnp_clr {
         }
 
         unsafe public int AddPortMapping(string mcastIP, string internalIP, int internalPort, ref string externalIP, int externalPort, int externalIPLength) {
-            global::System.IntPtr pMcastIP = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(mcastIP);
-            global::System.IntPtr pInternalIP = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(internalIP);
+            IntPtr pMcastIP = Marshal.StringToHGlobalAnsi(mcastIP);
+            IntPtr pInternalIP = Marshal.StringToHGlobalAnsi(internalIP);
             sbyte* pExternalIP = stackalloc sbyte[externalIPLength];
             pExternalIP[0] = 0;
             try {
@@ -50,8 +51,8 @@ namespace libupnp_clr {
                 return result;
             }
             finally {
-                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pMcastIP);
-                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pInternalIP);
+                Marshal.FreeHGlobal(pMcastIP);
+                Marshal.FreeHGlobal(pInternalIP);
             }
         }
 
@@ -59,10 +60,10 @@ namespace libupnp_clr {
             return Module1.SetClientMSearchTimeout(m_upnp, msec);
         }
 
-        unsafe protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposeManagedResources) {
+        unsafe protected virtual void Dispose(bool disposeManagedResources) {
             if (disposeManagedResources) {
                 UPnPClient* client = m_upnp;
-                if ((client != null)) {
+                if (client != null) {
                     Module1.DestructUPnPClient(client);
                     Module1.delete(client);
                     m_upnp = null;
@@ -75,7 +76,7 @@ namespace libupnp_clr {
 
         public void Dispose() {
             this.Dispose(true);
-            global::System.GC.SuppressFinalize(this);
+            GC.SuppressFinalize(this);
         }
     }
 }
