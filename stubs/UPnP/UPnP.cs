@@ -1,4 +1,4 @@
-// Stand-in for the native UPnP client library that UPnPc (002_libupnpclr) wraps: Module1's
+// Stand-in for the native UPnP client library that UPnPc (libupnpclr) wraps: Module1's
 // functions over a 392-byte UPnPClient block. AddClientPortMapping sends an SSDP M-SEARCH for
 // WANIPConnection:1 by UDP to the address the caller passes (port 1900, or $PCAPP_SSDP_PORT),
 // reads the device description at the LOCATION of the first answer, and calls the service's
