@@ -12,14 +12,6 @@ namespace PCApp.Connections
         Getcall = 0x00000096,
         Connected = 0x000000C8,
         Disconnected = 0x000000CC,
-        INITIAL = Idle, UnRegister = Idle,
-        CONNECTED = Offline, Registering = Offline,
-        CALL_IDLE = Online,
-        MONITORING_WAITING = Trying, Calling = Trying, STATUS_CALLING = Trying,
-        MONITORING = Ringing, IdleRinging = Ringing, STATUS_ONHOLD = Ringing,
-        INCOMING_NEW = Getcall, HandOff = Getcall, STATUS_RINGING = Getcall,
-        TALKING = Connected, Talking = Connected, STATUS_TALKING = Connected,
-        DISCONNECTED = Disconnected, CallPickuped = Disconnected,
     }
 
     public enum MediaStatus
@@ -32,7 +24,6 @@ namespace PCApp.Connections
         /// Equals SendOnly | RecvOnly (1 | 2 = 3). Inactive is -1, so it can't be tested as a flag.
         /// </summary>
         SendRecv = 0x00000003,
-        SENDONLY = SendOnly, SENDRECV = SendRecv,
     }
 
     public enum SipRegisterParam
@@ -40,7 +31,6 @@ namespace PCApp.Connections
         Off = 0x00000000,
         On = 0x00000001,
         Clear = 0x00000002,
-        UnRegister = Off, Register = On,
     }
 
     public enum SipStatusRegisterDetail
@@ -85,15 +75,12 @@ namespace PCApp.Connections
         RecvErrorForReInv = 0x00007936,
         Recv200ForReInv = 0x0000792C,
         TimeoutReInv = 0x0000794A,
-        DISP_RE_INV_RECEIVED = RecvReInv,
     }
 
     public enum SipSessionDirection
     {
         Outgoing = 0x00000000,
         Incoming = 0x00000001,
-        OUTGOING = Outgoing, DIR_OUTGOING = Outgoing,
-        INCOMING = Incoming, Incomming = Incoming,
     }
 
     public struct SipAccountInfo

@@ -217,7 +217,7 @@ namespace PCApp.Connections
 
             m_sipConnection.Initialize(info, m_connectionId);
 
-            m_sipConnection.Register(SipRegisterParam.Register);
+            m_sipConnection.Register(SipRegisterParam.On);
 
             m_sender.StartMsgInfoThread();
 
@@ -228,7 +228,7 @@ namespace PCApp.Connections
         {
             try
             {
-                m_sipConnection.Register(SipRegisterParam.UnRegister);
+                m_sipConnection.Register(SipRegisterParam.Off);
             }
             catch (SipConnectionException)
             {
@@ -250,17 +250,17 @@ namespace PCApp.Connections
             SipAccountInfo accountInfo = m_sipConnection.GetAccountInfo();
             SipConnectionInfo connectionInfo = this.ConnectionInfo;
 
-            if (connectionInfo.sipConnectionStatus == SipConnectionStatus.UnRegister
-                    || SipConnectionStatus.Registering == connectionInfo.sipConnectionStatus
-                    || SipConnectionStatus.CallPickuped == connectionInfo.sipConnectionStatus)
+            if (connectionInfo.sipConnectionStatus == SipConnectionStatus.Idle
+                    || SipConnectionStatus.Offline == connectionInfo.sipConnectionStatus
+                    || SipConnectionStatus.Disconnected == connectionInfo.sipConnectionStatus)
             {
                 return;
             }
 
             if (PeerType.Parent == connectionInfo.peerType)
             {
-                if (SipConnectionStatus.Calling == connectionInfo.sipConnectionStatus
-                    || SipConnectionStatus.IdleRinging == connectionInfo.sipConnectionStatus)
+                if (SipConnectionStatus.Trying == connectionInfo.sipConnectionStatus
+                    || SipConnectionStatus.Ringing == connectionInfo.sipConnectionStatus)
                 {
                     string contentType = "text/plain";
                     string content = "c=re-call\r\n";
@@ -317,7 +317,7 @@ namespace PCApp.Connections
             sessionInfo.v_ip = "";
             sessionInfo.a_port = a_ip_port;
             sessionInfo.v_port = -1;
-            sessionInfo.a_status = (int)MediaStatus.SENDRECV;
+            sessionInfo.a_status = (int)MediaStatus.SendRecv;
             sessionInfo.v_status = -1;
 
             const int EXPIRE_TIME = 300;
@@ -332,7 +332,7 @@ namespace PCApp.Connections
             SipSessionDirection sipSessionDirection = m_sipConnection.GetSessionDirection();
 
             if (   (PeerType.Child1 == peerType || PeerType.Child2 == peerType)
-                && SipConnectionStatus.Talking == sipConnectionStatus
+                && SipConnectionStatus.Connected == sipConnectionStatus
                 && sipSessionDirection == SipSessionDirection.Outgoing)
             {
                 string contentType = "text/plain";
@@ -407,8 +407,8 @@ namespace PCApp.Connections
             sessionInfo.v_ip = v_ip_addr;
             sessionInfo.a_port = a_ip_port;
             sessionInfo.v_port = v_ip_port;
-            sessionInfo.a_status = (int)MediaStatus.SENDRECV;
-            sessionInfo.v_status = (int)MediaStatus.SENDONLY;
+            sessionInfo.a_status = (int)MediaStatus.SendRecv;
+            sessionInfo.v_status = (int)MediaStatus.SendOnly;
 
             const int EXPIRE_TIME = 301;
             m_sipConnection.Call(EXPIRE_TIME, accountInfo.sipTargetServiceDomain, false, sessionInfo);
@@ -421,14 +421,14 @@ namespace PCApp.Connections
 
             switch (connectionInfo.sipConnectionStatus)
             {
-                case SipConnectionStatus.HandOff:
+                case SipConnectionStatus.Getcall:
                     {
                         switch (connectionInfo.peerType)
                         {
                             case PeerType.Child1:
                             case PeerType.Child2:
                                 sessionInfo = m_sipConnection.GetSelfSessionInfo();
-                                sessionInfo.a_status = (int)MediaStatus.SENDRECV;
+                                sessionInfo.a_status = (int)MediaStatus.SendRecv;
                                 m_sipConnection.Pickup(sessionInfo);
                                 break;
 
@@ -475,7 +475,7 @@ namespace PCApp.Connections
                                     sessionInfo2.v_ip = "";
                                     sessionInfo2.a_port = a_ip_port;
                                     sessionInfo2.v_port = -1;
-                                    sessionInfo2.a_status = (int)MediaStatus.SENDRECV;
+                                    sessionInfo2.a_status = (int)MediaStatus.SendRecv;
                                     sessionInfo2.v_status = -1;
 
                                     m_sipConnection.Pickup(sessionInfo2);
@@ -485,7 +485,7 @@ namespace PCApp.Connections
                     }
                     break;
 
-                case SipConnectionStatus.Talking:
+                case SipConnectionStatus.Connected:
                     switch (connectionInfo.peerType)
                     {
                         case PeerType.Child1:
@@ -519,7 +519,7 @@ namespace PCApp.Connections
         {
             SipConnectionStatus sipConnectionStatus = this.ConnectionInfo.sipConnectionStatus;
 
-            if (SipConnectionStatus.HandOff != sipConnectionStatus)
+            if (SipConnectionStatus.Getcall != sipConnectionStatus)
             {
                 m_sipConnection.Hangup();
             }
@@ -614,7 +614,7 @@ namespace PCApp.Connections
                 if (unlockStatus)
                 {
                     if ((PeerType.Child1 != connectionInfo.peerType && PeerType.Child2 != connectionInfo.peerType)
-                            || (SipConnectionStatus.HandOff != connectionInfo.sipConnectionStatus && SipConnectionStatus.Talking != connectionInfo.sipConnectionStatus))
+                            || (SipConnectionStatus.Getcall != connectionInfo.sipConnectionStatus && SipConnectionStatus.Connected != connectionInfo.sipConnectionStatus))
                     {
                         return false;
                     }
@@ -738,8 +738,8 @@ namespace PCApp.Connections
 
                 if (optionStatus)
                 {
-                    if (connectionInfo.sipConnectionStatus == SipConnectionStatus.UnRegister || SipConnectionStatus.Registering == connectionInfo.sipConnectionStatus
-                        || SipConnectionStatus.CallPickuped == connectionInfo.sipConnectionStatus)
+                    if (connectionInfo.sipConnectionStatus == SipConnectionStatus.Idle || SipConnectionStatus.Offline == connectionInfo.sipConnectionStatus
+                        || SipConnectionStatus.Disconnected == connectionInfo.sipConnectionStatus)
                     {
                         return false;
                     }
@@ -783,8 +783,8 @@ namespace PCApp.Connections
 
             if (peerType == PeerType.Child1 || peerType == PeerType.Child2)
             {
-                if (sipConnectionStatus == SipConnectionStatus.HandOff ||
-                    sipConnectionStatus == SipConnectionStatus.Talking)
+                if (sipConnectionStatus == SipConnectionStatus.Getcall ||
+                    sipConnectionStatus == SipConnectionStatus.Connected)
                 {
                     SipAccountInfo accountInfo = m_sipConnection.GetAccountInfo();
 
@@ -804,8 +804,8 @@ namespace PCApp.Connections
 
             if (peerType == PeerType.Child1 || peerType == PeerType.Child2)
             {
-                if (sipConnectionStatus == SipConnectionStatus.Talking ||
-                    sipConnectionStatus == SipConnectionStatus.HandOff)
+                if (sipConnectionStatus == SipConnectionStatus.Connected ||
+                    sipConnectionStatus == SipConnectionStatus.Getcall)
                 {
                     SipAccountInfo accountInfo = m_sipConnection.GetAccountInfo();
 
@@ -825,8 +825,8 @@ namespace PCApp.Connections
 
             if (peerType == PeerType.Child1 || peerType == PeerType.Child2)
             {                 
-                if (sipConnectionStatus == SipConnectionStatus.Talking ||
-                    sipConnectionStatus == SipConnectionStatus.HandOff)
+                if (sipConnectionStatus == SipConnectionStatus.Connected ||
+                    sipConnectionStatus == SipConnectionStatus.Getcall)
                 {
                     SipAccountInfo accountInfo = m_sipConnection.GetAccountInfo();
 
@@ -876,7 +876,7 @@ namespace PCApp.Connections
             SipConnectionStatus sipConnectionStatus = m_sipConnection.GetConnectionStatus();
             SipSessionDirection sipSessionDirection = m_sipConnection.GetSessionDirection();
 
-            if (sipConnectionStatus == SipConnectionStatus.Talking)
+            if (sipConnectionStatus == SipConnectionStatus.Connected)
             {
                 string contentType = "text/plain";
                 string content;
@@ -950,7 +950,7 @@ namespace PCApp.Connections
             switch (sipConnectionStatus)
             {
                 case SipConnectionStatus.Online:
-                    if (m_sipConnectionInfo_pre.sipConnectionStatus == SipConnectionStatus.Registering)
+                    if (m_sipConnectionInfo_pre.sipConnectionStatus == SipConnectionStatus.Offline)
                     {
                         accountInfo = m_sipConnection.GetAccountInfo();
 
@@ -962,7 +962,7 @@ namespace PCApp.Connections
                     }
                     break;
 
-                case SipConnectionStatus.HandOff:
+                case SipConnectionStatus.Getcall:
                     switch (peerType)
                     {
                         case PeerType.Child1:
@@ -1021,7 +1021,7 @@ namespace PCApp.Connections
                             sessionInfo2.a_port = a_ip_port;
                             sessionInfo2.v_port = v_ip_port;
                             sessionInfo2.a_status = -1;
-                            sessionInfo2.v_status = (int)MediaStatus.SENDONLY;
+                            sessionInfo2.v_status = (int)MediaStatus.SendOnly;
 
                             m_sipConnection.Reply18x(true, true, sessionInfo2);
 
@@ -1033,8 +1033,8 @@ namespace PCApp.Connections
                     }
                     break;
 
-                case SipConnectionStatus.Calling:
-                case SipConnectionStatus.IdleRinging:
+                case SipConnectionStatus.Trying:
+                case SipConnectionStatus.Ringing:
                     switch (peerType)
                     {
                         case PeerType.Parent:
@@ -1044,7 +1044,7 @@ namespace PCApp.Connections
                     }
                     break;
 
-                case SipConnectionStatus.Talking:
+                case SipConnectionStatus.Connected:
                     switch (peerType)
                     {
                         case PeerType.Parent:
@@ -1054,7 +1054,7 @@ namespace PCApp.Connections
                         case PeerType.Child2:
                             switch (sipSessionDirection)
                             {
-                                case SipSessionDirection.Incomming:
+                                case SipSessionDirection.Incoming:
                                     break;
                                 case SipSessionDirection.Outgoing:
                                     if (sipInfoTalkStatusReceived)
@@ -1071,7 +1071,7 @@ namespace PCApp.Connections
                     }
                     break;
 
-                case SipConnectionStatus.CallPickuped:
+                case SipConnectionStatus.Disconnected:
                     {
                         m_sipConnectionInfo.sipInfoTalkStatusReceived = false;
                         VideoRtpPacketReceived = false;

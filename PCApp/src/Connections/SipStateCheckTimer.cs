@@ -95,7 +95,7 @@ namespace PCApp.Connections
                 status = m_sipCon.GetConnectionStatus();
 
                 //Ringging Resend
-                if (status == SipConnectionStatus.STATUS_RINGING)
+                if (status == SipConnectionStatus.Getcall)
                 {
                     if (!isRingingResend)
                     {
@@ -126,7 +126,7 @@ namespace PCApp.Connections
                 }
 
                 //GetCall
-                if (status == SipConnectionStatus.STATUS_RINGING)
+                if (status == SipConnectionStatus.Getcall)
                 {
                     if (!isGetCalled)
                     {
@@ -159,7 +159,7 @@ namespace PCApp.Connections
                 }
 
                 //Ringging
-                if (status == SipConnectionStatus.STATUS_CALLING || status == SipConnectionStatus.STATUS_ONHOLD)
+                if (status == SipConnectionStatus.Trying || status == SipConnectionStatus.Ringing)
                 {
                     if (!isRinginged)
                     {
@@ -191,10 +191,10 @@ namespace PCApp.Connections
                 }
 
                 //Monitoring
-                if (status == SipConnectionStatus.STATUS_TALKING)
+                if (status == SipConnectionStatus.Connected)
                 {
                     if (!m_ipAdapterCon.m_sipConnectionInfo.sipInfoTalkStatusReceived
-                         && m_sipCon.GetSessionDirection() == SipSessionDirection.DIR_OUTGOING
+                         && m_sipCon.GetSessionDirection() == SipSessionDirection.Outgoing
                          && m_sipCon.GetPeerNumber() != (int)PeerType.Monitor)
                     {
                         if (!isMonitored)
@@ -265,7 +265,7 @@ namespace PCApp.Connections
                 }
 
                 //RTP transmit check
-                if (status == SipConnectionStatus.STATUS_TALKING)
+                if (status == SipConnectionStatus.Connected)
                 {
                     if (oldRtpCount == m_audioMgr.RecvRtpPacketCount) 
                     {

@@ -533,14 +533,14 @@ namespace PCApp.Logic
 				if (PeerType.Child1 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType ||
 					PeerType.Child2 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.INCOMING_NEW == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Getcall == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						return;
 					}
 				}
 				if (PeerType.Parent == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.INCOMING_NEW == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Getcall == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						return;
 					}
@@ -552,8 +552,8 @@ namespace PCApp.Logic
 						if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 							PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+							if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 								false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 							{
 								return;
@@ -568,10 +568,10 @@ namespace PCApp.Logic
 						if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 							PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if ((SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.INCOMING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection) ||
-								(SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-								SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+							if ((SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.Incoming == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection) ||
+								(SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+								SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 								true == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived))
 							{
 								return;
@@ -585,7 +585,7 @@ namespace PCApp.Logic
 					{
 						if (PeerType.Parent == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
+							if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
 							{
 								return;
 							}
@@ -594,8 +594,8 @@ namespace PCApp.Logic
 				}
 				if (PeerType.Parent == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.MONITORING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus ||
-						SipConnectionStatus.MONITORING_WAITING == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Ringing == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus ||
+						SipConnectionStatus.Trying == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						if (m_recallSend != null)
 						{
@@ -630,12 +630,12 @@ namespace PCApp.Logic
 					{
 						if (
 								(
-									SipConnectionStatus.TALKING == connectionInfo.sipConnectionStatus &&
-									SipSessionDirection.INCOMING == connectionInfo.sipSessionDirection
+									SipConnectionStatus.Connected == connectionInfo.sipConnectionStatus &&
+									SipSessionDirection.Incoming == connectionInfo.sipSessionDirection
 								) ||
 								(
-									SipConnectionStatus.TALKING == connectionInfo.sipConnectionStatus &&
-									SipSessionDirection.OUTGOING == connectionInfo.sipSessionDirection &&
+									SipConnectionStatus.Connected == connectionInfo.sipConnectionStatus &&
+									SipSessionDirection.Outgoing == connectionInfo.sipSessionDirection &&
 									true == connectionInfo.sipInfoTalkStatusReceived
 								)
 							)
@@ -649,7 +649,7 @@ namespace PCApp.Logic
 					SipConnectionInfo connectionInfo = m_ipAdapterConnectionArray[i].ConnectionInfo;
 					if (PeerType.Parent == connectionInfo.peerType)
 					{
-						if (SipConnectionStatus.TALKING == connectionInfo.sipConnectionStatus)
+						if (SipConnectionStatus.Connected == connectionInfo.sipConnectionStatus)
 						{
 							return;
 						}
@@ -662,8 +662,8 @@ namespace PCApp.Logic
 						PeerType.Child2 == connectionInfo.peerType)
 					{
 						if (
-								SipConnectionStatus.TALKING == connectionInfo.sipConnectionStatus &&
-								SipSessionDirection.OUTGOING == connectionInfo.sipSessionDirection &&
+								SipConnectionStatus.Connected == connectionInfo.sipConnectionStatus &&
+								SipSessionDirection.Outgoing == connectionInfo.sipSessionDirection &&
 								false == connectionInfo.sipInfoTalkStatusReceived
 							)
 						{
@@ -698,9 +698,9 @@ namespace PCApp.Logic
 				{
 					IpAdapterConnection ipAdapterConnection = m_ipAdapterConnectionArray[connectionId];
 					SipConnectionInfo connectionInfo = ipAdapterConnection.ConnectionInfo;
-					if (connectionInfo.sipConnectionStatus == SipConnectionStatus.CALL_IDLE ||
-						connectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING ||
-						connectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING)
+					if (connectionInfo.sipConnectionStatus == SipConnectionStatus.Online ||
+						connectionInfo.sipConnectionStatus == SipConnectionStatus.Ringing ||
+						connectionInfo.sipConnectionStatus == SipConnectionStatus.Trying)
 					{
 						try
 						{
@@ -730,14 +730,14 @@ namespace PCApp.Logic
 				if (PeerType.Child1 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType ||
 					PeerType.Child2 == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.INCOMING_NEW == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Getcall == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						return;
 					}
 				}
 				if (PeerType.Parent == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.INCOMING_NEW == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Getcall == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						return;
 					}
@@ -749,8 +749,8 @@ namespace PCApp.Logic
 					{
 						if (PeerType.Parent == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 						{
-							if (SipConnectionStatus.MONITORING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus ||
-								SipConnectionStatus.MONITORING_WAITING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
+							if (SipConnectionStatus.Ringing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus ||
+								SipConnectionStatus.Trying == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus)
 							{
 								return;
 							}
@@ -759,7 +759,7 @@ namespace PCApp.Logic
 				}
 				if (PeerType.Parent == m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType)
 				{
-					if (SipConnectionStatus.TALKING == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
+					if (SipConnectionStatus.Connected == this.m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus)
 					{
 						return;
 					}
@@ -827,10 +827,10 @@ namespace PCApp.Logic
 					SipConnectionInfo connectionInfo = m_ipAdapterConnectionArray[connectionId].ConnectionInfo;
 					switch (connectionInfo.sipConnectionStatus)
 					{
-						case SipConnectionStatus.INITIAL:
-						case SipConnectionStatus.DISCONNECTED:
-						case SipConnectionStatus.CONNECTED:
-						case SipConnectionStatus.CALL_IDLE:
+						case SipConnectionStatus.Idle:
+						case SipConnectionStatus.Disconnected:
+						case SipConnectionStatus.Offline:
+						case SipConnectionStatus.Online:
 						{
 							connectionId = INVALID_ID;
 							break;
@@ -1155,10 +1155,10 @@ namespace PCApp.Logic
 				PeerType peerType = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType;
 				SipSessionDirection sipSessionDirection = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipSessionDirection;
 
-				if (sipConnectionStatus == SipConnectionStatus.TALKING)
+				if (sipConnectionStatus == SipConnectionStatus.Connected)
 				{
 					if (
-							sipSessionDirection != SipSessionDirection.OUTGOING ||
+							sipSessionDirection != SipSessionDirection.Outgoing ||
 							peerType == PeerType.Parent ||
 							sipStateTalkReceived == true
 						)
@@ -1173,7 +1173,7 @@ namespace PCApp.Logic
 				SipConnectionStatus sipConnectionStatus = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus;
 				PeerType peerType = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType;
 				if (
-						sipConnectionStatus == SipConnectionStatus.INCOMING_NEW &&
+						sipConnectionStatus == SipConnectionStatus.Getcall &&
 						(peerType == PeerType.Child1 || peerType == PeerType.Child2)
 					)
 				{
@@ -1186,15 +1186,15 @@ namespace PCApp.Logic
 				SipConnectionStatus sipConnectionStatus = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipConnectionStatus;
 				PeerType peerType = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType;
 				if (
-						sipConnectionStatus == SipConnectionStatus.INCOMING_NEW &&
+						sipConnectionStatus == SipConnectionStatus.Getcall &&
 						peerType == PeerType.Parent
 					)
 				{
 					return TaskBarBgColor.YELLOW;
 				}
 				if (
-						sipConnectionStatus == SipConnectionStatus.MONITORING ||
-						sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING
+						sipConnectionStatus == SipConnectionStatus.Ringing ||
+						sipConnectionStatus == SipConnectionStatus.Trying
 					)
 				{
 					if (peerType == PeerType.Parent)
@@ -1211,8 +1211,8 @@ namespace PCApp.Logic
 				PeerType peerType = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.peerType;
 				SipSessionDirection sipSessionDirection = m_ipAdapterConnectionArray[connectionId].ConnectionInfo.sipSessionDirection;
 				if (
-						sipConnectionStatus == SipConnectionStatus.TALKING &&
-						sipSessionDirection == SipSessionDirection.OUTGOING &&
+						sipConnectionStatus == SipConnectionStatus.Connected &&
+						sipSessionDirection == SipSessionDirection.Outgoing &&
 						peerType != PeerType.Parent &&
 						sipStateTalkReceived == false
 					)
@@ -1245,7 +1245,7 @@ namespace PCApp.Logic
 			if (PeerType.Child1 == sipConnectionInfo.peerType ||
 				PeerType.Child2 == sipConnectionInfo.peerType)
 			{
-				if (SipConnectionStatus.INCOMING_NEW == sipConnectionInfo.sipConnectionStatus)
+				if (SipConnectionStatus.Getcall == sipConnectionInfo.sipConnectionStatus)
 				{
 					return true;
 				}
@@ -1259,8 +1259,8 @@ namespace PCApp.Logic
 				PeerType.Child2 == sipConnectionInfo.peerType)
 			{
 				if (
-						SipConnectionStatus.TALKING == sipConnectionInfo.sipConnectionStatus &&
-						SipSessionDirection.OUTGOING == sipConnectionInfo.sipSessionDirection &&
+						SipConnectionStatus.Connected == sipConnectionInfo.sipConnectionStatus &&
+						SipSessionDirection.Outgoing == sipConnectionInfo.sipSessionDirection &&
 						false == sipConnectionInfo.sipInfoTalkStatusReceived
 					)
 				{
@@ -1275,9 +1275,9 @@ namespace PCApp.Logic
 			if (PeerType.Child1 == sipConnectionInfo.peerType ||
 				PeerType.Child2 == sipConnectionInfo.peerType)
 			{
-				if (SipConnectionStatus.TALKING == sipConnectionInfo.sipConnectionStatus)
+				if (SipConnectionStatus.Connected == sipConnectionInfo.sipConnectionStatus)
 				{
-					if (SipSessionDirection.INCOMING == sipConnectionInfo.sipSessionDirection)
+					if (SipSessionDirection.Incoming == sipConnectionInfo.sipSessionDirection)
 					{
 						return true;
 					}
@@ -1296,7 +1296,7 @@ namespace PCApp.Logic
 		{
 			if (PeerType.Parent == sipConnectionInfo.peerType)
 			{
-				if (SipConnectionStatus.INCOMING_NEW == sipConnectionInfo.sipConnectionStatus)
+				if (SipConnectionStatus.Getcall == sipConnectionInfo.sipConnectionStatus)
 				{
 					return true;
 				}
@@ -1309,8 +1309,8 @@ namespace PCApp.Logic
 			if (PeerType.Parent == sipConnectionInfo.peerType)
 			{
 				if (
-						SipConnectionStatus.MONITORING == sipConnectionInfo.sipConnectionStatus ||
-						SipConnectionStatus.MONITORING_WAITING == sipConnectionInfo.sipConnectionStatus
+						SipConnectionStatus.Ringing == sipConnectionInfo.sipConnectionStatus ||
+						SipConnectionStatus.Trying == sipConnectionInfo.sipConnectionStatus
 					)
 				{
 					return true;
@@ -1323,7 +1323,7 @@ namespace PCApp.Logic
 		{
 			if (PeerType.Parent == sipConnectionInfo.peerType)
 			{
-				if (SipConnectionStatus.TALKING == sipConnectionInfo.sipConnectionStatus)
+				if (SipConnectionStatus.Connected == sipConnectionInfo.sipConnectionStatus)
 				{
 					return true;
 				}
@@ -1501,7 +1501,7 @@ namespace PCApp.Logic
 				SipConnectionInfo connectionInfo = m_ipAdapterConnectionArray[connectionId].ConnectionInfo;
 				switch (connectionInfo.sipConnectionStatus)
 				{
-					case SipConnectionStatus.INCOMING_NEW:
+					case SipConnectionStatus.Getcall:
 					{
 						switch (connectionInfo.peerType)
 						{
@@ -1513,8 +1513,8 @@ namespace PCApp.Logic
 									if (i != connectionId &&
 										m_ipAdapterConnectionArray[i].ConnectionInfo.peerType == PeerType.Parent)
 									{
-										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING ||
-											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING)
+										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Ringing ||
+											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Trying)
 										{
 											m_ipAdapterConnectionArray[i].EndTalk();
 										}
@@ -1527,8 +1527,8 @@ namespace PCApp.Logic
 										if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 											PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 										{
-											if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-												SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+											if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+												SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 												false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 											{
 												m_ipAdapterConnectionArray[i].EndTalk();
@@ -1545,8 +1545,8 @@ namespace PCApp.Logic
 									if (i != connectionId &&
 										m_ipAdapterConnectionArray[i].ConnectionInfo.peerType == PeerType.Parent)
 									{
-										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING ||
-											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING)
+										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Ringing ||
+											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Trying)
 										{
 											m_ipAdapterConnectionArray[i].EndTalk();
 										}
@@ -1559,8 +1559,8 @@ namespace PCApp.Logic
 										if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 											PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 										{
-											if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-												SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+											if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+												SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 												false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 											{
 												m_ipAdapterConnectionArray[i].EndTalk();
@@ -1573,15 +1573,15 @@ namespace PCApp.Logic
 						}
 						break;
 					}
-					case SipConnectionStatus.TALKING:
+					case SipConnectionStatus.Connected:
 					{
 						switch (connectionInfo.peerType)
 						{
 							case PeerType.Child1:
 							case PeerType.Child2:
 							{
-								if (SipSessionDirection.INCOMING != connectionInfo.sipSessionDirection &&
-									(!(SipSessionDirection.OUTGOING == connectionInfo.sipSessionDirection && connectionInfo.sipInfoTalkStatusReceived)))
+								if (SipSessionDirection.Incoming != connectionInfo.sipSessionDirection &&
+									(!(SipSessionDirection.Outgoing == connectionInfo.sipSessionDirection && connectionInfo.sipInfoTalkStatusReceived)))
 								{
 									break;
 								}
@@ -1590,8 +1590,8 @@ namespace PCApp.Logic
 									if (i != connectionId &&
 										m_ipAdapterConnectionArray[i].ConnectionInfo.peerType == PeerType.Parent)
 									{
-										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING ||
-											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING)
+										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Ringing ||
+											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Trying)
 										{
 											m_ipAdapterConnectionArray[i].EndTalk();
 										}
@@ -1604,8 +1604,8 @@ namespace PCApp.Logic
 										if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 											PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 										{
-											if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-												SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+											if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+												SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 												false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 											{
 												m_ipAdapterConnectionArray[i].EndTalk();
@@ -1624,8 +1624,8 @@ namespace PCApp.Logic
 										if (PeerType.Child1 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType ||
 											PeerType.Child2 == m_ipAdapterConnectionArray[i].ConnectionInfo.peerType)
 										{
-											if (SipConnectionStatus.TALKING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
-												SipSessionDirection.OUTGOING == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
+											if (SipConnectionStatus.Connected == m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus &&
+												SipSessionDirection.Outgoing == m_ipAdapterConnectionArray[i].ConnectionInfo.sipSessionDirection &&
 												false == m_ipAdapterConnectionArray[i].ConnectionInfo.sipInfoTalkStatusReceived)
 											{
 												m_ipAdapterConnectionArray[i].EndTalk();
@@ -1638,8 +1638,8 @@ namespace PCApp.Logic
 									if (i != connectionId &&
 										m_ipAdapterConnectionArray[i].ConnectionInfo.peerType == PeerType.Parent)
 									{
-										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING ||
-											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.MONITORING_WAITING)
+										if (m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Ringing ||
+											m_ipAdapterConnectionArray[i].ConnectionInfo.sipConnectionStatus == SipConnectionStatus.Trying)
 										{
 											m_ipAdapterConnectionArray[i].EndTalk();
 										}
@@ -1678,7 +1678,7 @@ namespace PCApp.Logic
 					SipConnectionInfo activeSipConnectionInfo = ipAdapterConnection.ConnectionInfo;
 					switch (activeSipConnectionInfo.sipConnectionStatus)
 					{
-						case (SipConnectionStatus.INCOMING_NEW):
+						case (SipConnectionStatus.Getcall):
 						{
 							switch (activeSipConnectionInfo.peerType)
 							{
@@ -1698,7 +1698,7 @@ namespace PCApp.Logic
 					}
 				}
 
-				if (status == (uint)SipConnectionStatus.DISCONNECTED)
+				if (status == (uint)SipConnectionStatus.Disconnected)
 				{
 					if (this.m_connectionErrorReceived != null)
 					{
@@ -1721,7 +1721,7 @@ namespace PCApp.Logic
 				SipEventCode sipEventCode = (SipEventCode)status;
 				switch (sipEventCode)
 				{
-					case SipEventCode.DISP_RE_INV_RECEIVED:
+					case SipEventCode.RecvReInv:
 					{
 						m_ipAdapterConnectionArray[connectionId].Reply200ForReInv();
 						break;
@@ -1820,17 +1820,17 @@ namespace PCApp.Logic
 
 				switch (connectionInfo.sipConnectionStatus)
 				{
-					case SipConnectionStatus.INITIAL:
-					case SipConnectionStatus.DISCONNECTED:
-					case SipConnectionStatus.CONNECTED:
-					case SipConnectionStatus.CALL_IDLE:
+					case SipConnectionStatus.Idle:
+					case SipConnectionStatus.Disconnected:
+					case SipConnectionStatus.Offline:
+					case SipConnectionStatus.Online:
 					{
 						m_audioManager.Stop();
 						m_videoManager.Control(null, 0);
 						m_videoChanged(null, VideoType.Blank);
 						return;
 					}
-					case SipConnectionStatus.INCOMING_NEW:
+					case SipConnectionStatus.Getcall:
 					{
 						switch (connectionInfo.peerType)
 						{
@@ -1862,8 +1862,8 @@ namespace PCApp.Logic
 						}
 						break;
 					}
-					case SipConnectionStatus.MONITORING:
-					case SipConnectionStatus.MONITORING_WAITING:
+					case SipConnectionStatus.Ringing:
+					case SipConnectionStatus.Trying:
 					{
 						switch (connectionInfo.peerType)
 						{
@@ -1882,7 +1882,7 @@ namespace PCApp.Logic
 						}
 						break;
 					}
-					case SipConnectionStatus.TALKING:
+					case SipConnectionStatus.Connected:
 					{
 						switch (connectionInfo.peerType)
 						{
@@ -1891,7 +1891,7 @@ namespace PCApp.Logic
 							{
 								switch (connectionInfo.sipSessionDirection)
 								{
-									case SipSessionDirection.INCOMING:
+									case SipSessionDirection.Incoming:
 									{
 										m_audioManager.Stop();
 										m_audioManager.SendAudioMuteState = AudioManager.MuteState.MuteState_Off;
@@ -1908,7 +1908,7 @@ namespace PCApp.Logic
 											);
 										break;
 									}
-									case SipSessionDirection.OUTGOING:
+									case SipSessionDirection.Outgoing:
 									{
 										if (connectionInfo.sipInfoTalkStatusReceived == false)
 										{
@@ -1989,7 +1989,7 @@ namespace PCApp.Logic
 						{
 							switch (connectionInfo.sipConnectionStatus)
 							{
-								case SipConnectionStatus.INCOMING_NEW:
+								case SipConnectionStatus.Getcall:
 								{
 									if (m_autoRecord)
 									{
@@ -2027,7 +2027,7 @@ namespace PCApp.Logic
 						{
 							switch (connectionInfo.sipConnectionStatus)
 							{
-								case SipConnectionStatus.INCOMING_NEW:
+								case SipConnectionStatus.Getcall:
 								{
 									if (m_autoRecord && !m_autoRecording)
 									{
@@ -2036,9 +2036,9 @@ namespace PCApp.Logic
 									}
 									break;
 								}
-								case SipConnectionStatus.TALKING:
+								case SipConnectionStatus.Connected:
 								{
-									if (SipSessionDirection.INCOMING == connectionInfo.sipSessionDirection)
+									if (SipSessionDirection.Incoming == connectionInfo.sipSessionDirection)
 									{
 										if (m_movieRecorder.Recording)
 										{
@@ -2375,7 +2375,7 @@ namespace PCApp.Logic
 								{
 									switch (activeConnectionInfo.sipConnectionStatus)
 									{
-										case SipConnectionStatus.INCOMING_NEW:
+										case SipConnectionStatus.Getcall:
 										{
 											switch (result)
 											{
@@ -2443,7 +2443,7 @@ namespace PCApp.Logic
 											}
 											break;
 										}
-										case SipConnectionStatus.TALKING:
+										case SipConnectionStatus.Connected:
 										{
 											switch (result)
 											{
@@ -2624,7 +2624,7 @@ namespace PCApp.Logic
 					return;
 				}
 				SipConnectionInfo activeSipConnectionInfo = m_ipAdapterConnectionArray[m_connectionId_active_crnt].ConnectionInfo;
-				if ((PeerType.Child1 != activeSipConnectionInfo.peerType && PeerType.Child2 != activeSipConnectionInfo.peerType) || (SipConnectionStatus.INCOMING_NEW != activeSipConnectionInfo.sipConnectionStatus && SipConnectionStatus.TALKING != activeSipConnectionInfo.sipConnectionStatus))
+				if ((PeerType.Child1 != activeSipConnectionInfo.peerType && PeerType.Child2 != activeSipConnectionInfo.peerType) || (SipConnectionStatus.Getcall != activeSipConnectionInfo.sipConnectionStatus && SipConnectionStatus.Connected != activeSipConnectionInfo.sipConnectionStatus))
 				{
 					m_recordStatusChanged(RecordFormat.Image, recordMethod, RecordAction.Start, RecordResult.Failure_InvalidConnectionStatus);
 					m_autoRecording = false;
@@ -2728,7 +2728,7 @@ namespace PCApp.Logic
 					return;
 				}
 				SipConnectionInfo activeSipConnectionInfo = m_ipAdapterConnectionArray[m_connectionId_active_crnt].ConnectionInfo;
-				if ((PeerType.Child1 != activeSipConnectionInfo.peerType && PeerType.Child2 != activeSipConnectionInfo.peerType) || (SipConnectionStatus.INCOMING_NEW != activeSipConnectionInfo.sipConnectionStatus && SipConnectionStatus.TALKING != activeSipConnectionInfo.sipConnectionStatus))
+				if ((PeerType.Child1 != activeSipConnectionInfo.peerType && PeerType.Child2 != activeSipConnectionInfo.peerType) || (SipConnectionStatus.Getcall != activeSipConnectionInfo.sipConnectionStatus && SipConnectionStatus.Connected != activeSipConnectionInfo.sipConnectionStatus))
 				{
 					m_recordStatusChanged(RecordFormat.Movie, recordMethod, RecordAction.Start, RecordResult.Failure_InvalidConnectionStatus);
 					m_autoRecording = false;
