@@ -39,7 +39,7 @@ namespace PCApp.Connections
         {
             if (m_senderThread == null)
             {
-                IntQueue();
+                InitQueue();
                 m_isStopThread = false;
                 m_senderThread = new Thread(new ThreadStart(SendThreadFunc));
                 m_senderThread.Start();
@@ -154,7 +154,7 @@ namespace PCApp.Connections
             }
         }
 
-        private void IntQueue()
+        private void InitQueue()
         {
             m_enQueuePos = 0;
             m_deQueuePos = 0;

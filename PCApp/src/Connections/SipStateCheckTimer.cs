@@ -82,9 +82,9 @@ namespace PCApp.Connections
 
             bool isRTPChecked = false;
             int oldRtpCount = 0;
-            DateTime startRtpecvTimer = DateTime.Now;
-            DateTime endRtpecvTimer = DateTime.Now;
-            int timerRtpecvLimit = 0;
+            DateTime startRtpRecvTimer = DateTime.Now;
+            DateTime endRtpRecvTimer = DateTime.Now;
+            int timerRtpRecvLimit = 0;
 
             DateTime ringingResendTimer = System.DateTime.Now;
             DateTime ringingResendTimer2 = System.DateTime.Now;
@@ -272,14 +272,14 @@ namespace PCApp.Connections
                         if (!isRTPChecked)
                         {
                             isRTPChecked = true;
-                            timerRtpecvLimit = TIMER_LIMIT_RTP_STOP;
-                            startRtpecvTimer = System.DateTime.Now;
+                            timerRtpRecvLimit = TIMER_LIMIT_RTP_STOP;
+                            startRtpRecvTimer = System.DateTime.Now;
                         }
                         else
                         {
-                            endRtpecvTimer = System.DateTime.Now;
-                            TimeSpan interval = endRtpecvTimer.Subtract(startRtpecvTimer);
-                            if (interval.TotalSeconds >= timerRtpecvLimit)
+                            endRtpRecvTimer = System.DateTime.Now;
+                            TimeSpan interval = endRtpRecvTimer.Subtract(startRtpRecvTimer);
+                            if (interval.TotalSeconds >= timerRtpRecvLimit)
                             {
                                 try
                                 {

@@ -197,11 +197,11 @@ namespace PCApp.Forms
         public static void LoadFromXmlFile()
         {
             //ファイル名を決定
-            string dirPath = "ErrMsg.xml";
+            string filePath = "ErrMsg.xml";
 
             //XMLファイルから読み込み、逆シリアル化する
             FileStream fs = new System.IO.FileStream(
-                dirPath, System.IO.FileMode.Open,
+                filePath, System.IO.FileMode.Open,
                 System.IO.FileAccess.Read);
 
             // The serializer type must match the List<ErrMessageData> used in SaveToXmlFile, or
@@ -233,11 +233,11 @@ namespace PCApp.Forms
         public static void SaveToXmlFile(List<ErrMessageData> datas)
         {
             //ファイル名を決定
-            string dirPath = "ErrMsg.xml";
+            string filePath = "ErrMsg.xml";
 
             //XMLファイルに保存する
             FileStream fs = new System.IO.FileStream(
-                dirPath, System.IO.FileMode.Create,
+                filePath, System.IO.FileMode.Create,
                 System.IO.FileAccess.Write);
             XmlSerializer xs = new XmlSerializer(typeof(List<ErrMessageData>));
 

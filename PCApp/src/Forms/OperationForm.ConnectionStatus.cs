@@ -284,20 +284,20 @@ namespace PCApp.Forms
             }
         }
 
-        private void StopAlarm(int n)
+        private void StopAlarm(int connectionId)
         {
-            if (n == -1)
+            if (connectionId == -1)
             {
                 foreach (IpAdapterListItem iplist in adpterList)
                 {
                     iplist.AlarmFlag = false;
                 }
-                soundmanager.StopAlarm(n);
+                soundmanager.StopAlarm(connectionId);
             }
             else
             {
 
-                IpAdapterListItem iplist = getAdapterList(n);
+                IpAdapterListItem iplist = getAdapterList(connectionId);
                 iplist.AlarmFlag = false;
 
                 //アラーム停止判定処理

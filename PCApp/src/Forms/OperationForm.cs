@@ -584,9 +584,9 @@ namespace PCApp.Forms
             }
         }
 
-        private void InterphoneLogic_IpAdapterMacAddressChanged(int ConnectionId, string macAddress)
+        private void InterphoneLogic_IpAdapterMacAddressChanged(int connectionId, string macAddress)
         {
-            IpAdapterListItem target = getAdapterList(ConnectionId);
+            IpAdapterListItem target = getAdapterList(connectionId);
             target.macAddress = macAddress;
         }
 

@@ -686,28 +686,28 @@ namespace PCApp.Forms
         {
             // The fixed-port fields are editable only when the box is checked and the Disable
             // radio is selected, that is when UpnpType is FixedPort.
-            bool isUpnpEnable = UpnpRadioBoxDisable.Checked;
+            bool isFixedPort = UpnpRadioBoxDisable.Checked;
             if (UpnpCheckBox.Checked == false)
             {
-                isUpnpEnable = false;
+                isFixedPort = false;
             }
 
-            WanIpaddressLabel.Enabled = isUpnpEnable;
-            wanSipPortLabel.Enabled = isUpnpEnable;
-            wanVoicePortLabel.Enabled = isUpnpEnable;
-            wanVideoPortLabel.Enabled = isUpnpEnable;
-            pcVideoPortLabel.Enabled = isUpnpEnable;
-            pcVoicePortLabel.Enabled = isUpnpEnable;
-            pcSipPortlabel.Enabled = isUpnpEnable;
-            PcIpaddressLabel.Enabled = isUpnpEnable;
-            WanIpAddressTxtBox.Enabled = isUpnpEnable;
-            PCIpAddressTxtBox.Enabled = isUpnpEnable;
-            SIPPCPortTxtBox.Enabled = isUpnpEnable;
-            SIPWanPortTxtBox.Enabled = isUpnpEnable;
-            VideoPCPortTxtBox.Enabled = isUpnpEnable;
-            VideoWanPortTxtBox.Enabled = isUpnpEnable;
-            voicePCPortTxtBox.Enabled = isUpnpEnable;
-            voiceWanPortTxtBox.Enabled = isUpnpEnable;
+            WanIpaddressLabel.Enabled = isFixedPort;
+            wanSipPortLabel.Enabled = isFixedPort;
+            wanVoicePortLabel.Enabled = isFixedPort;
+            wanVideoPortLabel.Enabled = isFixedPort;
+            pcVideoPortLabel.Enabled = isFixedPort;
+            pcVoicePortLabel.Enabled = isFixedPort;
+            pcSipPortlabel.Enabled = isFixedPort;
+            PcIpaddressLabel.Enabled = isFixedPort;
+            WanIpAddressTxtBox.Enabled = isFixedPort;
+            PCIpAddressTxtBox.Enabled = isFixedPort;
+            SIPPCPortTxtBox.Enabled = isFixedPort;
+            SIPWanPortTxtBox.Enabled = isFixedPort;
+            VideoPCPortTxtBox.Enabled = isFixedPort;
+            VideoWanPortTxtBox.Enabled = isFixedPort;
+            voicePCPortTxtBox.Enabled = isFixedPort;
+            voiceWanPortTxtBox.Enabled = isFixedPort;
 
             // The radios follow the check box alone, so they stay usable in both UPnP and fixed
             // port mode.
