@@ -109,7 +109,7 @@ namespace PCApp.Util.Player
         /// <summary>
         /// 再生速度
         /// </summary>
-        private double m_speedRate = PCApp.Util.Player.MjpgPlayer.SPEEDRATE_NRML;
+        private double m_speedRate = SPEEDRATE_NRML;
 
         /// <summary>
         /// マルチメディアタイマ
@@ -218,13 +218,13 @@ namespace PCApp.Util.Player
             get
             {
                 /// 4倍の場合
-                if (PCApp.Util.Player.MjpgPlayer.SPEEDRATE_SLOW == m_speedRate)
+                if (SPEEDRATE_SLOW == m_speedRate)
                 {
                     /// 低速
                     return MjpgPlayer.SpeedType.Slow;
                 }
                 /// 0.25倍の場合
-                else if (PCApp.Util.Player.MjpgPlayer.SPEEDRATE_FAST == m_speedRate)
+                else if (SPEEDRATE_FAST == m_speedRate)
                 {
                     /// 高速
                     return MjpgPlayer.SpeedType.Fast;
@@ -238,15 +238,15 @@ namespace PCApp.Util.Player
                 {
                     /// 低速の場合
                     case MjpgPlayer.SpeedType.Slow:
-                        m_speedRate = PCApp.Util.Player.MjpgPlayer.SPEEDRATE_SLOW;
+                        m_speedRate = SPEEDRATE_SLOW;
                         break;
                     /// 標準の場合
                     case MjpgPlayer.SpeedType.Normal:
-                        m_speedRate = PCApp.Util.Player.MjpgPlayer.SPEEDRATE_NRML;
+                        m_speedRate = SPEEDRATE_NRML;
                         break;
                     /// 高速の場合
                     case MjpgPlayer.SpeedType.Fast:
-                        m_speedRate = PCApp.Util.Player.MjpgPlayer.SPEEDRATE_FAST;
+                        m_speedRate = SPEEDRATE_FAST;
                         break;
                 }
             }
@@ -412,15 +412,15 @@ namespace PCApp.Util.Player
                         int sleepTime = 0;
                         while (0 < waitTime && true == m_playing)
                         {
-                            if (PCApp.Util.Player.MjpgPlayer.SLEEP_TIME_UNIT < waitTime)
+                            if (SLEEP_TIME_UNIT < waitTime)
                             {
-                                sleepTime = PCApp.Util.Player.MjpgPlayer.SLEEP_TIME_UNIT;
+                                sleepTime = SLEEP_TIME_UNIT;
                             }
                             else
                             {
                                 sleepTime = waitTime;
                             }
-                            waitTime -= PCApp.Util.Player.MjpgPlayer.SLEEP_TIME_UNIT;
+                            waitTime -= SLEEP_TIME_UNIT;
 
                             /// 実時間を合わせるため少し待機
                             Thread.Sleep(sleepTime);

@@ -326,7 +326,7 @@ namespace PCApp.Util.Player
                                         }
 
                                         // なにもなかったら再生中状態へ
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Slow;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Slow;
                                         m_recordPlayer.Start();
                                         PlayingState = PlayingStateType.PlaySlow;
                                         break;
@@ -376,7 +376,7 @@ namespace PCApp.Util.Player
                                         }
 
                                         // なにもなかったら再生中状態へ
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Normal;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Normal;
                                         m_recordPlayer.Start();
                                         PlayingState = PlayingStateType.PlayNormal;
                                         break;
@@ -423,7 +423,7 @@ namespace PCApp.Util.Player
                                         }
 
                                         // なにもなかったら再生中状態へ
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Fast;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Fast;
                                         m_recordPlayer.Start();
                                         PlayingState = PlayingStateType.PlayFast;
                                         break;
@@ -514,7 +514,7 @@ namespace PCApp.Util.Player
                                     break;
 
                                 default:
-                                    m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Slow;
+                                    m_recordPlayer.Speed = MjpgPlayer.SpeedType.Slow;
                                     m_recordPlayer.Start();
                                     break;
                             }
@@ -537,7 +537,7 @@ namespace PCApp.Util.Player
                                     break;
 
                                 default:
-                                    m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Normal;
+                                    m_recordPlayer.Speed = MjpgPlayer.SpeedType.Normal;
                                     m_recordPlayer.Start();
                                     break;
                             }
@@ -560,7 +560,7 @@ namespace PCApp.Util.Player
                                     break;
 
                                 default:
-                                    m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Fast;
+                                    m_recordPlayer.Speed = MjpgPlayer.SpeedType.Fast;
                                     m_recordPlayer.Start();
                                     break;
                             }
@@ -627,7 +627,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Slow;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Slow;
                                         m_recordPlayer.Start();
                                         break;
                                 }
@@ -653,7 +653,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Normal;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Normal;
                                         m_recordPlayer.Start();
                                         break;
                                 }
@@ -679,7 +679,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Fast;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Fast;
                                         m_recordPlayer.Start();
                                         break;
                                 }
@@ -713,7 +713,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Slow;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Slow;
                                         m_recordPlayer.Start();
                                         break;
                                 }
@@ -743,7 +743,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Normal;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Normal;
                                         m_recordPlayer.Start();
                                         break;
                                 }
@@ -773,7 +773,7 @@ namespace PCApp.Util.Player
                                         break;
 
                                     default:
-                                        m_recordPlayer.Speed = PCApp.Util.Player.MjpgPlayer.SpeedType.Fast;
+                                        m_recordPlayer.Speed = MjpgPlayer.SpeedType.Fast;
                                         m_recordPlayer.Start();
                                         break;
                                 }

@@ -72,7 +72,7 @@ namespace PCApp.Util.Player
             /// 受映像プレイヤ初期化
             switch (m_recvVideoPlayer.Init(recordData.RecvVideoFilePath, imageShowEventHandler))
             {
-                case PCApp.Util.Player.MjpgPlayer.Result.Success:
+                case MjpgPlayer.Result.Success:
                     {
                         /// 受音声記録ファイル名が存在する場合
                         if (recordData.RecvAudioFilePath != null)
@@ -105,7 +105,7 @@ namespace PCApp.Util.Player
                         }
                     }
                     return RecordPlayer.Result.Success;
-                case PCApp.Util.Player.MjpgPlayer.Result.Failure_FileNotFound:
+                case MjpgPlayer.Result.Failure_FileNotFound:
                     m_recvVideoPlayer = null;
                     return RecordPlayer.Result.Failure_MjpgFileNotFound;
                 default:
@@ -173,7 +173,7 @@ namespace PCApp.Util.Player
                 switch (value)
                 {
                     /// ―1倍速の場合
-                    case PCApp.Util.Player.MjpgPlayer.SpeedType.Normal:
+                    case MjpgPlayer.SpeedType.Normal:
                         /// 低速または高速の場合
                         if (MjpgPlayer.SpeedType.Slow == m_recvVideoPlayer.Speed || MjpgPlayer.SpeedType.Fast == m_recvVideoPlayer.Speed)
                         {
@@ -195,8 +195,8 @@ namespace PCApp.Util.Player
                         }
                         break;
                     /// 低速、高速の場合
-                    case PCApp.Util.Player.MjpgPlayer.SpeedType.Slow:
-                    case PCApp.Util.Player.MjpgPlayer.SpeedType.Fast:
+                    case MjpgPlayer.SpeedType.Slow:
+                    case MjpgPlayer.SpeedType.Fast:
                         /// 通常速度の場合
                         if (MjpgPlayer.SpeedType.Normal == m_recvVideoPlayer.Speed)
                         {
