@@ -998,7 +998,6 @@ namespace PCApp.Forms
 			}
 			// The overlay text is drawn in bold 8 point black at (12,12), and statusCount at
 			// (100,12).
-			Font myfont2 = new Font("MS UI Gothic", 8F);
 			Font myfont3 = new Font("MS UI Gothic", 8F, FontStyle.Bold);
 			e.Graphics.DrawString(statusString, myfont3, Brushes.Black, 12, 12);
 			if (statusCount != null){

@@ -732,7 +732,7 @@ namespace PCApp.Forms
 
             // SelectionChangeCommitted fires only for a choice made by the user, so the
             // constructor's own selection never overwrites a stored PC address.
-            nicCmbx.SelectionChangeCommitted += nicCmbx_SelectedIndexChanged;
+            nicCmbx.SelectionChangeCommitted += nicCmbx_SelectionChangeCommitted;
         }
 
         /// <summary>
@@ -751,7 +751,7 @@ namespace PCApp.Forms
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void nicCmbx_SelectedIndexChanged(object sender, EventArgs e)
+        private void nicCmbx_SelectionChangeCommitted(object sender, EventArgs e)
         {
             // Only the PC address box is replaced with the chosen adapter's address; the WAN
             // address keeps what was entered.

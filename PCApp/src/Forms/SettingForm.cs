@@ -116,7 +116,6 @@ namespace PCApp.Forms
             InitializeComponent();
 
             // 言語コンボボックスの初期化
-            Color bordercolor = Color.FromArgb(0, 255, 128);
             // Each display name is the resource-set text of a lang label, so the names follow the
             // localized layout.
             CustomCultureInfo[] languages = new CustomCultureInfo[]{
