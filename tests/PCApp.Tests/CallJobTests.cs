@@ -81,7 +81,7 @@ namespace PCApp.Tests
         public void TalkDuringMonitoringTurnsIntoAConversation()
         {
             m_adapter.Logic.Monitor(0);
-            m_adapter.Intercom.WaitFor("ACK received");
+            m_adapter.WaitStatus("Connected Child1");
             m_adapter.Logic.BeginTalk(0);
             m_adapter.Intercom.WaitFor("INFO: c=talk");
             m_adapter.Intercom.Send("talk");

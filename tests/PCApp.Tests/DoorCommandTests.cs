@@ -37,6 +37,7 @@ namespace PCApp.Tests
         {
             m_logic.Monitor(0);
             m_intercom.WaitFor("ACK received");
+            m_adapter.WaitStatus("Connected Child1");
         }
 
         [Fact]

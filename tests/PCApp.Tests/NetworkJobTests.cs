@@ -23,7 +23,7 @@ namespace PCApp.Tests
             {
                 adapter.Intercom.WaitFor("registered 200 at sip:200@" + host.PcAddress);
                 host.SetPcLink(false);
-                adapter.WaitStatus(ConnectionStatus.Idle.ToString());   // value 0 (its name differs by runtime)
+                adapter.WaitStatus("Idle");
                 host.SetPcLink(true);
                 adapter.WaitStatus("Online");
             }
@@ -49,6 +49,7 @@ namespace PCApp.Tests
                 router.WaitFor("mapping added UDP 2");
                 router.WaitFor("mapping added UDP 3");
                 adapter.Intercom.WaitFor("ACK received");
+                adapter.WaitStatus("Connected Child1");
                 adapter.Logic.EndTalk(0);
                 router.WaitFor("mapping deleted UDP 2");
                 router.WaitFor("mapping deleted UDP 3");

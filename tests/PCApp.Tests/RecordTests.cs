@@ -93,6 +93,7 @@ namespace PCApp.Tests
             Start(RecordFormat.Image, false);
             m_logic.Monitor(0);
             m_intercom.WaitFor("ACK received");
+            m_adapter.WaitStatus("Connected Child1");
             m_logic.RecordImage();
             WaitResult("Manual Start Success");
             Assert.Single(Directory.GetFiles(Recordings().Single(), "IO-*.jpg"));
